@@ -1,0 +1,104 @@
+using UnityEngine;
+
+/// <summary>
+/// Hub controller; CallBack holds which sub-shop opens once the hub's exit animation ends.
+/// </summary>
+public class cMainMarket : Singleton<cMainMarket>
+{
+  //------------------Variables----------------//
+  public delegate void CallBackDelegate();
+  cMainMarketView mainMarketView;
+
+  /// <summary>
+  /// When this is null at exit, the hub returns to the previous screen instead.
+  /// </summary>
+  cMainMarket.CallBackDelegate CallBack;
+  //------------------Functions-----------------//
+
+  public void Open()
+  {
+    mainMarketView = new cMainMarketView();
+    mainMarketView.Open();
+  }
+
+  public void SetAdsObject()
+  {
+    if(mainMarketView!=null)
+      mainMarketView.SetAdsObject();
+  }
+
+  public void OpenChessSetsMarket()
+  {
+    // The chess-set shop opens only after the hub has fully animated out, through
+    // ExitAnimationCompleted.
+    cGame.Instance.gameState = GameState.SetsMarket;
+    CallBack = new cMainMarket.CallBackDelegate(OpenChessMarket);
+    Close();
+  }
+
+  public void OpenChessMarket()
+  {
+    cAnalytics.Instance.LogEvent("SubMarketOpen:MarketType:","Pieces");
+    cMarket.Instance.Open(cMarket.Market.Standard);
+  }
+
+  public void OpenChatMarket()
+  {
+    cGame.Instance.gameState = GameState.Chat;
+    cAnalytics.Instance.LogEvent("SubMarketOpen:MarketType:","Chat");
+    // The delegate binds cChat.Instance now, at click time, not when the exit finishes.
+    CallBack = new cMainMarket.CallBackDelegate(cChat.Instance.Open);
+    Close();
+  }
+
+  public void PlayAds()
+  {
+    if(cAds.Instance.IsAdsAvailable())
+    {
+      cAds.Instance.ShowAds();
+    }
+  }
+
+  public void OpenGemsMarket()
+  {
+    cGame.Instance.gameState = GameState.GemsMarket;
+    cAnalytics.Instance.LogEvent("SubMarketOpen:MarketType:","Gems");
+    cAnalytics.Instance.LogEvent("GemsMarketOpen:Sender:","Market");
+    CallBack = new cMainMarket.CallBackDelegate(cGemsMarket.Instance.Open);
+    Close();
+  }
+
+  public void OpenCoinMarket()
+  {
+    cGame.Instance.gameState = GameState.CoinsMarket;
+    cAnalytics.Instance.LogEvent("SubMarketOpen:MarketType:","Coins");
+    cAnalytics.Instance.LogEvent("CoinsMarketOpen:Sender:","Market");
+    CallBack = new cMainMarket.CallBackDelegate(cCoinsMarket.Instance.Open);
+    Close();
+  }
+
+  public void BackButtonClicked()
+  {
+    Close();
+  }
+
+  public void Close()
+  {
+    mainMarketView.Close();
+  }
+
+  public void ExitAnimationCompleted()
+  {
+    if(CallBack!=null)
+    {
+      // Only one pending target runs per close, and it is cleared afterwards.
+      CallBack();
+    }
+    else
+    {
+      cViewStack.Instance.OpenPreviousScreen();
+    }
+    CallBack = null;
+  }
+
+}

@@ -1,0 +1,59 @@
+using System.Collections.Generic;
+
+public class cMoveSet
+{
+	public byte from;
+	public List<sbyte> moves;
+	public sbyte type;
+	public List<sbyte> positionalValues = new List<sbyte>();
+	/// <summary>
+	/// from and type are set before the loop because _findPositionalValueAt reads both.
+	/// positionalValues stays index-aligned with moves.
+	/// </summary>
+	public cMoveSet(List<int> movesp, int fromp, int typesp)
+	{
+		moves = new List<sbyte>();
+		from = (byte) fromp;
+		type = (sbyte) typesp;
+		foreach(sbyte at in movesp)
+		{
+			moves.Add(at);
+			positionalValues.Add(_findPositionalValueAt(at));
+		}
+	}
+
+	/// <summary>
+	/// Gain from moving to at: the table value at the target minus the value at from, e.g. 5 to 20
+	/// gives 15. A negative at gives 0, as does any type without a table.
+	/// </summary>
+	sbyte _findPositionalValueAt(sbyte at)
+	{
+		if (at < 0)
+			return 0;
+		sbyte fromValue = 0;
+		sbyte toValue = 0;
+		if (type == -1 || type == 1) {
+			fromValue = cValueModifiers.Positions_Pawn[from];
+			toValue = cValueModifiers.Positions_Pawn[at];
+		}
+		else if (type == 2) {
+			fromValue = cValueModifiers.Positions_Rook[from];
+			toValue = cValueModifiers.Positions_Rook[at];
+		}
+		else if (type == 3) {
+			fromValue = cValueModifiers.Positions_Knight[from];
+			toValue = cValueModifiers.Positions_Knight[at];
+		}
+		else if (type == 4) {
+			fromValue = cValueModifiers.Positions_Bishop[from];
+			toValue = cValueModifiers.Positions_Bishop[at];
+		}
+		else if (type == 5) {
+			fromValue = cValueModifiers.Positions_Bishop[from];
+			toValue = cValueModifiers.Positions_Bishop[at];
+		}
+
+		// The sbyte cast wraps differences outside -128..127.
+		return (sbyte) (toValue - fromValue);
+	}
+}
