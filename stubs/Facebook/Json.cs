@@ -1,0 +1,39 @@
+// Stand-in for the Facebook SDK's JSON reader (Facebook.MiniJSON): parses with System.Text.Json into
+// Dictionary<string, object>, List<object>, string, long, double, bool and null.
+using System.Collections.Generic;
+using System.Linq;
+using System.Text.Json;
+
+namespace Facebook.MiniJSON
+{
+    public static class Json
+    {
+        /// <summary>Null when the text is not JSON.</summary>
+        public static object Deserialize(string json)
+        {
+            if (json == null) return null;
+            try
+            {
+                using (var doc = JsonDocument.Parse(json)) return Convert(doc.RootElement);
+            }
+            catch (JsonException) { return null; }
+        }
+
+        static object Convert(JsonElement e)
+        {
+            switch (e.ValueKind)
+            {
+                case JsonValueKind.Object:
+                    var dict = new Dictionary<string, object>();
+                    foreach (var p in e.EnumerateObject()) dict[p.Name] = Convert(p.Value);
+                    return dict;
+                case JsonValueKind.Array: return e.EnumerateArray().Select(Convert).ToList();
+                case JsonValueKind.String: return e.GetString();
+                case JsonValueKind.Number: return e.TryGetInt64(out long l) ? (object)l : e.GetDouble();
+                case JsonValueKind.True: return true;
+                case JsonValueKind.False: return false;
+                default: return null;
+            }
+        }
+    }
+}
