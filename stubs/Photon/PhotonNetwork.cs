@@ -130,7 +130,8 @@ public static class PhotonNetwork
     /// <summary>Seconds, advancing with the loop's time.</summary>
     public static double time => InLoop.Time;
 
-    /// <summary>Starts afresh: this process's rooms, the local player and any answers still due are dropped.
+    /// <summary>Starts afresh: this process's rooms, the local player (all but its name) and any answers still due
+    /// are dropped.
     /// Then OnConnectedToMaster and OnJoinedLobby follow in the loop.</summary>
     public static bool ConnectUsingSettings(string gameVersion)
     {
@@ -139,7 +140,7 @@ public static class PhotonNetwork
         room = null;
         connected = false;
         lastRoomName = null;
-        player = new PhotonPlayer();
+        player = new PhotonPlayer { name = player.name };
         networkingPeer = new NetworkingPeer();
         PhotonTestPeer.Clear();
         Later(Connect);
@@ -193,7 +194,7 @@ public static class PhotonNetwork
             room.Remove(player, false);
             room = null;
             InLoop.Send("OnLeftRoom");
-            if (connected) Later(ToMaster);
+            Later(ToMaster);
         });
         return true;
     }
@@ -269,6 +270,7 @@ public static class PhotonNetwork
     /// <summary>On the master server: OnConnectedToMaster, then the lobby is joined (auto-join) a frame later.</summary>
     static void ToMaster()
     {
+        if (!connected || room != null) return;
         InLoop.Send("OnConnectedToMaster");
         Later(() => { if (connected && room == null) InLoop.Send("OnJoinedLobby"); });
     }
