@@ -1056,7 +1056,7 @@ public class cGame : Singleton<cGame>
 
     public void SetSceanrioModeGameIndex()
     {
-        if (isPlayerOwnWhite)
+        if (isPlayerOwnWhite || isOfflineMode)
         {
             return;
         }

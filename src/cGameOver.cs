@@ -50,7 +50,7 @@ public class cGameOver : Singleton<cGameOver>
             if(gameInstance.matchResultType == MatchResultType.CheckMate){
                 Singleton<cAnalytics>.Instance.LogEvent("GameEnd:EndType:", "Checkmate");
                 gameOverView.CheckMate();
-            }else if(gameInstance.matchResultType == MatchResultType.OpponentTimeOver || gameInstance.matchResultType == MatchResultType.CheckMate){
+            }else if(gameInstance.matchResultType == MatchResultType.OpponentTimeOver || gameInstance.matchResultType == MatchResultType.PlayerTimeOver){
                 Singleton<cAnalytics>.Instance.LogEvent("GameEnd:EndType:", "Timeover");
                 gameOverView.TimeOver();
             }else if(gameInstance.matchResultType == MatchResultType.Disconnected){
@@ -86,10 +86,10 @@ public class cGameOver : Singleton<cGameOver>
         int playerScore = 0;
         int opponentScore = 0;
 
-        // On checkmate the player's points lose the fixed penalty plus 0.034 per unit of the
+        // On the player's time-over the player's points lose the fixed penalty plus 0.034 per unit of the
         // opponent's remaining time; example: 100 points, 300 time: 100 - 10 - 10 = 80 against the
         // opponent's points.
-        if(resultType == MatchResultType.CheckMate)
+        if(resultType == MatchResultType.PlayerTimeOver)
         {
             extraPanelty = (int)(Singleton<cHud>.Instance.GetOpponentGameTime()  * 0.034f);
             playerScore = playerPoints - paneltyPoints - extraPanelty;
