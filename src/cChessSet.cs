@@ -236,10 +236,11 @@ public class cChessSet : Singleton<cChessSet>
 }
 
 public enum SetType{
-	STANDARD_SET,IMPERIAL_SET
+	STANDARD_SET,IMPERIAL_SET,
+	Standard = STANDARD_SET, Premium = IMPERIAL_SET, Country
 }
 
-public enum CostType{ COINS,GEMS}
+public enum CostType{ COINS,GEMS, gems = GEMS}
 
 /// <summary>
 /// One chess set row from the economy sheet, also used as the stored inventory entry.

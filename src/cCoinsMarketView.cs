@@ -97,7 +97,7 @@ public class cCoinsMarketView : MonoBehaviour
 
       coinsItem.Amount.text =inappItem.Amount.ToString();
 
-      if(inappItem.BannerType == BannerType.None)
+      if(inappItem.BannerType == IAPBannerType.None)
       {
         coinsItem.saleImage.gameObject.SetActive(false);
       }

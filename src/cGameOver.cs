@@ -1,14 +1,19 @@
 using UnityEngine;
 
+/// <summary>
+/// Crosses the network as its number (cNetwork), which cGame.GetOpponentMatchResultType reads from
+/// the sender's side: the sender's own time-over (0) arrives as the opponent's (1).
+/// </summary>
 public enum MatchResultType
 {
     None = -1,
-    CheckMate,
-    StaleMate,
-    OpponentTimeOver,
-    Disconnected,
-    RepeatMoves,
-    Hacking
+    CheckMate = 2,
+    StaleMate = 5,
+    OpponentTimeOver = 1,
+    Disconnected = 3,
+    RepeatMoves = 6,
+    Hacking = 4,
+    PlayerTimeOver = 0
 }
 
 public enum MatchResult{

@@ -111,7 +111,7 @@ public class cGameOverView: MonoBehaviour
 	/// </summary>
 	public void Disconnected(){
 		if (gameInstance.matchResultType == MatchResultType.Disconnected) {
-			if (Singleton<cGame>.Instance.matchResult == eMatchResult.Win) {
+			if (Singleton<cGame>.Instance.matchResult == MatchResult.PlayerWon) {
 				gameOverRef.gameOverText.text = "YOU WON";
 				gameOverRef.gameStatusText.text = "Opponent Left";
 			} else {
@@ -186,7 +186,7 @@ public class cGameOverView: MonoBehaviour
 
 		// Bonus only for a win with a positive bonus outside the tutorial; EndGame is then delayed
 		// 3 s so the reward popup can show.
-		if (gameInstance.matchResult == eMatchResult.Win && Singleton<cChessSet>.Instance.GetCheckMateBonus () > 0 && !Singleton<cTutorial>.Instance.isTutorialMode) {
+		if (gameInstance.matchResult == MatchResult.PlayerWon && Singleton<cChessSet>.Instance.GetCheckMateBonus () > 0 && !Singleton<cTutorial>.Instance.isTutorialMode) {
 			DG.Tweening.Sequence seq = DOTween.Sequence ();
 			seq.AppendInterval (3).AppendCallback (gameOverInstance.EndGame).Play ();
 			Singleton<cMainHud>.Instance.ShowReward (Singleton<cChessSet>.Instance.GetCheckMateBonus (), true, "CHECKMATE BONUS!", 0.03f, false, false);
@@ -270,7 +270,7 @@ public class cGameOverView: MonoBehaviour
 	void TimeOverSecondAnimation(){
 		DG.Tweening.Sequence seq = DOTween.Sequence ();
 		seq.AppendInterval (1);
-		if (gameInstance.matchResultType == MatchResultType.Win) {
+		if (gameInstance.matchResultType == MatchResultType.PlayerTimeOver) {
 			seq.AppendCallback (ActivatePlayerPenalty).Append(gameOverRef.playerPaneltyObject.DOScale(Vector3.one, 0.2f))
 				.AppendCallback (ActivatePenaltyPoints).Append(gameOverRef.playerPenaltyPoints.transform.DOScale(new Vector3(3,3,3), 0.2f).SetLoops(2, LoopType.Yoyo));
 		} else {
@@ -285,7 +285,7 @@ public class cGameOverView: MonoBehaviour
 	void TimeOverExitAnimation(){
 		DG.Tweening.Sequence seq = DOTween.Sequence ();
 		seq.AppendInterval (0.9f);
-		if(gameInstance.matchResult == eMatchResult.Win)
+		if(gameInstance.matchResult == MatchResult.PlayerWon)
 			seq.Append(gameOverRef.opponent.DOLocalMoveX(600, 0.6f).SetEase(Ease.InBack)).Append(gameOverRef.player.DOLocalMoveX(169, 0.3f).SetEase(Ease.Linear));
 		else
 			seq.Append(gameOverRef.player.DOLocalMoveX(-600, 0.6f).SetEase(Ease.InBack)).Append(gameOverRef.opponent.DOLocalMoveX(-160, 0.3f).SetEase(Ease.Linear));
@@ -345,7 +345,7 @@ public class cGameOverView: MonoBehaviour
 	}
 
 	void LosserCountDownAnimation(){
-		if (gameInstance.matchResultType == MatchResultType.Win)
+		if (gameInstance.matchResultType == MatchResultType.PlayerTimeOver)
 			gameOverInstance.StartCoroutine (PlayerPointsCountDownAnimation ());
 		else
 			gameOverInstance.StartCoroutine (OpponentPointsCountDownAnimation());
@@ -444,7 +444,7 @@ public class cGameOverView: MonoBehaviour
 	}
 
 	public void ActivatePenaltyPoints(){
-		if (gameInstance.matchResultType == MatchResultType.Win)
+		if (gameInstance.matchResultType == MatchResultType.PlayerTimeOver)
 		{
 			// Shows the combined penalty, e.g. 20 + 5 as "-25", the same amount the count-down
 			// removes.

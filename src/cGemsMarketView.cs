@@ -91,7 +91,7 @@ public class cGemsMarketView : MonoBehaviour
 
       coinsItem.Amount.text =inappItem.Amount.ToString();
 
-      if(inappItem.BannerType == BannerType.None)
+      if(inappItem.BannerType == IAPBannerType.None)
       {
         coinsItem.saleImage.gameObject.SetActive(false);
       }

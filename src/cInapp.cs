@@ -116,7 +116,7 @@ public class cInapp : Singleton<cInapp>, IStoreListener
 
     public void OnPurchaseFailed(Product product, PurchaseFailureReason failureReason)
     {
-       
+        cInappHelper.Instance.PurchaseFailed(failureReason.ToString());
     }
 
     /// <summary>
