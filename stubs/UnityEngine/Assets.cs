@@ -49,22 +49,21 @@ namespace UnityEngine
         public static string Root => Path.Combine(AppContext.BaseDirectory, "Resources");
 
         /// <summary>Stand-in only: the placeholder prefab at this path holds these components from the start (the engine's prefab would).</summary>
-        public static void DeclarePrefab(string path, params Type[] components) { declared[path] = components; cache.Remove(path); }
+        public static void DeclarePrefab(string path, params Type[] components) { declared[path] = components; cache.Remove(path + "|GameObject"); }
 
         public static Object Load(string path) => Load(path, typeof(Object));
         public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
         public static Object Load(string path, Type type)
         {
+            var file = FindFile(path);
+            bool text = file != null && IsText(file);
+            if (type == typeof(Object)) type = text ? typeof(TextAsset) : typeof(GameObject);
             var key = path + "|" + type.Name;
             if (cache.TryGetValue(key, out var hit)) return hit;
-            var file = FindFile(path);
             Object asset;
-            if (type == typeof(GameObject) || (type == typeof(Object) && (file == null || !IsText(file))))
-                asset = declared.ContainsKey(path) || file == null ? MakePrefab(path) : null;
-            else if (type == typeof(TextAsset) || type == typeof(Object))
-                asset = file == null ? null : new TextAsset(File.ReadAllText(file)) { name = Path.GetFileName(path) };
-            else
-                asset = Blank(type, Path.GetFileName(path));
+            if (type == typeof(GameObject)) asset = MakePrefab(path);
+            else if (type == typeof(TextAsset)) asset = text ? new TextAsset(File.ReadAllText(file)) { name = Path.GetFileName(path) } : null;
+            else asset = Blank(type, Path.GetFileName(path));
             if (asset != null) cache[key] = asset;
             return asset;
         }

@@ -121,6 +121,7 @@ namespace UnityEngine
                 if (r is IEnumerator e) StartCoroutine(b, e);
             }
             catch (TargetInvocationException ex) { Debug.LogException(ex.InnerException ?? ex); }
+            catch (Exception ex) { Debug.LogException(ex); }
         }
 
         internal static void Guard(Action a, string where)
