@@ -51,6 +51,11 @@ namespace UnityEngine
         /// <summary>Stand-in only: the placeholder prefab at this path holds these components from the start (the engine's prefab would).</summary>
         public static void DeclarePrefab(string path, params Type[] components) { declared[path] = components; cache.Remove(path + "|GameObject"); }
 
+        internal static readonly Dictionary<Type, Type[]> companions = new Dictionary<Type, Type[]>();
+
+        /// <summary>Stand-in only: a placeholder object that gets a holder component also holds these (the engine's prefab would, e.g. a button handler beside its references).</summary>
+        public static void DeclareCompanions(Type holder, params Type[] components) => companions[holder] = components;
+
         public static Object Load(string path) => Load(path, typeof(Object));
         public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
         public static Object Load(string path, Type type)

@@ -137,6 +137,8 @@ namespace UnityEngine
             c.go = g;
             g.components.Add(c);
             if (g.placeholder) Placeholders.Fill(c, depth);
+            if (g.placeholder && Resources.companions.TryGetValue(type, out var extra))
+                foreach (var t in extra) if (g.GetComponent(t) == null) AddComponent(g, t, depth);
             if (c is MonoBehaviour m && g.inScene)
             {
                 behaviours.Add(m);
