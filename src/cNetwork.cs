@@ -167,8 +167,8 @@ public class cNetwork : Singleton<cNetwork> {
 	public void ReceiveOpponentMove(mPlayerMove opponentMove) {
 
 		// Moves are resent until acknowledged, so copies arrive. With moveCount 4, an incoming 5
-		// is applied, 4 is dropped unless MoveType is 2, and 3 is always dropped.
-		if(opponentMove.MoveCount > moveCount || (opponentMove.MoveCount == moveCount && opponentMove.MoveType == 2)) {
+		// is applied, and 4 and 3 are dropped (an undo's copy too, or it would revert again).
+		if(opponentMove.MoveCount > moveCount) {
 
 			moveCount = opponentMove.MoveCount ;
 			Singleton<cGame>.Instance.ReceiveOpponentMove(opponentMove) ;
