@@ -524,6 +524,8 @@ public class cTutorialView : MonoBehaviour
         // The handle is kept so StopPlayerTimer can stop this coroutine. Clearing isTimerStart
         // alone would also end the loop at its next tick.
         playerTimerCoroutine = tutorialInstance.StartCoroutine(PlayerTimerCoroutine());
+        // The clock-starts popup comes when the move allowance has drained, unless a move came first.
+        tutorialInstance.StartCoroutine(ActivateClockStartsPopup());
     }
 
     /// <summary>
