@@ -41,6 +41,7 @@ public class TutorialTests : GameTest
 			Tap("cChessBoard.SquareTapped d6", 3f);
 			Assert.Equal(-1, Board.PieceAt("d7"));
 			Assert.Equal(0, Board.PieceAt("d6"));
+			Assert.Equal(1, Board.PieceAt("g4"));
 		}
 		Assert.True(OnScreen("Stuck? Press The <color=#E252EEFF>Hint</color> Button On the Top"));
 		Tap("eHud.ShowHintClicked");
