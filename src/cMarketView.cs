@@ -798,7 +798,8 @@ public class cMarketView : MonoBehaviour, ITableViewDataSource
     /// </summary>
     public void SetRecharged(mChessSet chessSet)
     {
-        rMarketItem marketItem = setsRefDict[chessSet.SetID];
+        // On My Sets the tapped cell is in mySetsRefDict, not in the shop tabs' dictionary.
+        rMarketItem marketItem = currentTab == cMarket.Market.MySets ? mySetsRefDict[chessSet.SetID] : setsRefDict[chessSet.SetID];
         marketItem.battryYellowCell.SetActive(false);
         marketItem.battryRedCell.SetActive(false);
         marketItem.battryGreenCells.fillAmount = 1f;
@@ -818,20 +819,25 @@ public class cMarketView : MonoBehaviour, ITableViewDataSource
     }
 
     /// <summary>
-    /// Both IDs must have bound cells in setsRefDict. The toggles give instant feedback before the
-    /// reload rebinds rows from the current set.
+    /// The activated set's cell is the tapped one, in the current tab's dictionary; the previous
+    /// set's cell is there only if its tab has been shown. The toggles give instant feedback before
+    /// the reload rebinds rows from the current set.
     /// </summary>
     public void ActivateSet(int activateSetID, int previousSetID)
     {
-        rMarketItem marketItem = setsRefDict[activateSetID];
-        rMarketItem previousSetMarketItem = setsRefDict[previousSetID];
+        Dictionary<int, rMarketItem> refDict = currentTab == cMarket.Market.MySets ? mySetsRefDict : setsRefDict;
+        rMarketItem marketItem = refDict[activateSetID];
+        rMarketItem previousSetMarketItem;
         marketItem.ActivateState.SetActive(true);
         marketItem.activateButton.SetActive(false);
         marketItem.ActiveGlow.SetActive(true);
         DOTween.Sequence().Append(marketItem.ActivateState.transform.DOScale(new Vector3(1.04f, 1.04f, 1.04f), 0.2f).SetLoops(2,LoopType.Yoyo)).Play();
-        previousSetMarketItem.ActivateState.SetActive(false);
-        previousSetMarketItem.activateButton.SetActive(true);
-        previousSetMarketItem.ActiveGlow.SetActive(false);
+        if (refDict.TryGetValue(previousSetID, out previousSetMarketItem))
+        {
+            previousSetMarketItem.ActivateState.SetActive(false);
+            previousSetMarketItem.activateButton.SetActive(true);
+            previousSetMarketItem.ActiveGlow.SetActive(false);
+        }
         ReloadData();
     }
 

@@ -744,6 +744,7 @@ public class cMasterPrefs : Singleton<cMasterPrefs>
 			chessSet.MaxEnergy = playerPrefs.GetInt (kMasterPrefs.KEY_CHESS_SET_MAX_ENERGY + index, chessSet.MaxEnergy);
 			chessSet.RechargeCost = playerPrefs.GetInt (kMasterPrefs.KEY_CHESS_SET_RECHARGE_COST + index, chessSet.RechargeCost);
 			chessSet.CostType = (CostType)playerPrefs.GetInt (kMasterPrefs.KEY_CHESS_SET_COST_TYPE + index, (int)chessSet.CostType);
+			chessSet.RechargeCostType = (CostType)playerPrefs.GetInt (kMasterPrefs.KEY_CHESS_SET_RECHARGE_COST_TYPE + index, (int)chessSet.RechargeCostType);
 
 			_chessSetsInventory.Add(chessSet);	
 		}
@@ -787,6 +788,7 @@ public class cMasterPrefs : Singleton<cMasterPrefs>
 			playerPrefs.SetInt(kMasterPrefs.KEY_CHESS_SET_MAX_ENERGY + index, chessSet.MaxEnergy);	
 			playerPrefs.SetInt(kMasterPrefs.KEY_CHESS_SET_RECHARGE_COST + index, chessSet.RechargeCost);	
 			playerPrefs.SetInt(kMasterPrefs.KEY_CHESS_SET_COST_TYPE + index, (int)chessSet.CostType);	
+			playerPrefs.SetInt(kMasterPrefs.KEY_CHESS_SET_RECHARGE_COST_TYPE + index, (int)chessSet.RechargeCostType);
 
 		}
 

@@ -70,6 +70,7 @@ public class kMasterPrefs
 	public const string KEY_CHESS_SET_MAX_ENERGY = "KEY_CHESS_SET_MAX_ENERGY";
 	public const string KEY_CHESS_SET_RECHARGE_COST = "KEY_CHESS_SET_RECHARGE_COST";
 	public const string KEY_CHESS_SET_COST_TYPE = "KEY_CHESS_SET_COST_TYPE";
+	public const string KEY_CHESS_SET_RECHARGE_COST_TYPE = "KEY_CHESS_SET_RECHARGE_COST_TYPE";
 
 	/// <summary>
 	/// Flag that tells the loader whether the receipt fields below hold a live purchase; the fields

@@ -1,4 +1,4 @@
-// Stand-in for the TableView list widget (Tacticsoft): ReloadData asks the data source for its rows and cells and shows every row; cells are recycled by reuseIdentifier.
+// Stand-in for the TableView list widget (Tacticsoft): ReloadData (also run in the Update after dataSource is set) asks the data source for its rows and cells and shows every row; cells are recycled by reuseIdentifier.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -20,7 +20,10 @@ namespace Tacticsoft
     {
         readonly Dictionary<int, TableViewCell> visible = new Dictionary<int, TableViewCell>();
         readonly List<TableViewCell> reusable = new List<TableViewCell>();
-        public ITableViewDataSource dataSource { get; set; }
+        bool requiresReload;
+        ITableViewDataSource source;
+        /// <summary>Setting it reloads the rows in a later frame, as the widget does in its Update.</summary>
+        public ITableViewDataSource dataSource { get => source; set { source = value; requiresReload = true; InLoop.Post(() => { if (requiresReload && this != null) ReloadData(); }); } }
 
         /// <summary>Rows shown now, by row number.</summary>
         public IReadOnlyDictionary<int, TableViewCell> visibleCells => visible;
@@ -28,6 +31,7 @@ namespace Tacticsoft
 
         public void ReloadData()
         {
+            requiresReload = false;
             foreach (var cell in visible.Values)
                 if (cell != null) { cell.gameObject.SetActive(false); reusable.Add(cell); }
             visible.Clear();
