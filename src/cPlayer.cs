@@ -135,9 +135,9 @@ public class cPlayer : Singleton<cPlayer>
 
 		if(i == 0)
 		{
-			// The upper bound is the unlocked index plus 1, so the draw runs from index 0 up to
-			// the last unlocked set, inclusive.
-			opponent.ChessSetID = Singleton<cMarket>.Instance.standardSetList[UnityEngine.Random.Range(0,Singleton<cChessSet>.Instance.GetStandardUnlockedChessSetIndex(level) + 1)].SetID;
+			// The upper bound is the count of unlocked sets and is excluded, so the draw runs from
+			// index 0 up to the last unlocked set, inclusive.
+			opponent.ChessSetID = Singleton<cMarket>.Instance.standardSetList[UnityEngine.Random.Range(0,Singleton<cChessSet>.Instance.GetStandardUnlockedChessSetIndex(level))].SetID;
 
 		}
 		else

@@ -36,10 +36,8 @@ public class cPlayerView
 
 		playerRefs.totalMatches.text = (player.GamesWon + player.GamesLost).ToString();
 		playerRefs.tropies.text = player.Trophies.ToString();
-		// The checkmate field shows the trophy count. The trophies text is then set to "0" below.
-		playerRefs.checkmate.text = player.Trophies.ToString();
+		playerRefs.checkmate.text = Singleton<cMasterPrefs>.Instance.CheckMateWins.ToString();
 
-		playerRefs.tropies.text = "0";
 		playerRefs.gamesDraw.text = "0";
 
 		playerRefs.rankText.text =  "Rank :";

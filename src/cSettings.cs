@@ -81,10 +81,10 @@ public class cSettings : Singleton<cSettings> {
 	
 	public void Close()
 	{
-		// Guards against closing before any view exists; isOpen is never cleared here, so repeated
-		// calls reach the view again.
+		// Guards against closing before any view exists or closing the same view twice.
 		if(isOpen)
 		{			
+			isOpen = false;
 			settingView.Close();
 		}
 	}

@@ -138,6 +138,7 @@ public class cSettingsView
 
 	public void Close ()
 	{
+		Singleton<cViewStack>.Instance.PopView (settingsRef.gameObject);
 		PlayExitAnimation ();
 	}
 
