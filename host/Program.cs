@@ -10,7 +10,8 @@ using UnityEngine.UI;
 /// <summary>
 /// The start: builds scene "New1", runs the loop in real time and takes taps from standard input.
 /// "Type.Method args" calls that public method on the live object of that type ("Type#2.Method"
-/// on the third one), "?" prints the texts on screen, "back" presses the back key, "quit" ends.
+/// on the third one; a value it returns is printed, e.g. "cChessBoard.get_Position"), "?" prints
+/// the texts on screen, "back" presses the back key, "quit" ends.
 /// </summary>
 public static class Program
 {
@@ -63,9 +64,10 @@ public static class Program
 			.FirstOrDefault(m => m.Name == methodName && m.GetParameters().Length == args.Length);
 		if (method == null) return "no method " + methodName + " with " + args.Length + " args";
 		object[] values = method.GetParameters().Select((p, i) => Convert(args[i], p.ParameterType)).ToArray();
-		try { method.Invoke(live[index], values); }
+		object result;
+		try { result = method.Invoke(live[index], values); }
 		catch (TargetInvocationException e) { return e.InnerException.GetType().Name + ": " + e.InnerException.Message; }
-		return "> " + line;
+		return "> " + line + (result != null ? " = " + result : "");
 	}
 
 	static object Convert(string value, Type type) =>

@@ -164,7 +164,7 @@ public static class PhotonNetwork
         {
             var found = rooms.FirstOrDefault(r => r.Matches(expectedCustomRoomProperties, expectedMaxPlayers));
             if (found == null) InLoop.Send("OnPhotonRandomJoinFailed");
-            else Enter(found);
+            else LaterBy(RoomEntrySeconds, () => { if (connected && room == null) Enter(found); });
         });
         return true;
     }
@@ -173,7 +173,7 @@ public static class PhotonNetwork
     public static bool CreateRoom(string roomName, RoomOptions roomOptions, TypedLobby typedLobby)
     {
         if (!connected || room != null) return false;
-        Later(() =>
+        LaterBy(RoomEntrySeconds, () =>
         {
             string name = roomName ?? "room-" + (++roomCounter);
             if (rooms.Any(r => r.name == name)) { InLoop.Send("OnPhotonCreateRoomFailed"); return; }
@@ -273,6 +273,17 @@ public static class PhotonNetwork
         if (!connected || room != null) return;
         InLoop.Send("OnConnectedToMaster");
         Later(() => { if (connected && room == null) InLoop.Send("OnJoinedLobby"); });
+    }
+
+    /// <summary>Entering a room goes by the game server, so the answer takes about a second, as on a network.</summary>
+    const double RoomEntrySeconds = 1.0;
+
+    static void LaterBy(double seconds, Action action)
+    {
+        double due = InLoop.Time + seconds;
+        Action wait = null;
+        wait = () => { if (InLoop.Time < due) Later(wait); else action(); };
+        Later(wait);
     }
 
     /// <summary>Runs in the loop, unless ConnectUsingSettings has started afresh since.</summary>
