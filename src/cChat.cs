@@ -109,6 +109,22 @@ public class cChat : Singleton<cChat>
         chatView.EndDrag();
     }
 
+    public void LeftArrowClicked()
+    {
+        if(chatView.selectedChatIndex > 0)
+        {
+            chatView.MoveToPreviousItem();
+        }
+    }
+
+    public void RightArrowClicked()
+    {
+        if(chatView.selectedChatIndex < chatDataList.Count - 1)
+        {
+            chatView.MoveToNextItem();
+        }
+    }
+
     public delegate void CallBackDelegate();
     CallBackDelegate CallBack;
     public void OpenMenuOnAnimationComplete(CallBackDelegate CallBack)

@@ -10,6 +10,7 @@ public class cChatView
 	GameObject chatMarket;
 	rChatMarket chatMarketRefs;
 	bool isDragging;
+	bool isMoving;
 	float itemDistance;
 	int itemCount;
 
@@ -48,6 +49,7 @@ public class cChatView
 			item.title.text = chat.Title;
 			item.messages.text = string.Join("\n", chat.Messages);
 			item.price.text = chat.Price.ToString();
+			item.price.gameObject.SetActive(!chat.IsPurchased);
 			item.coinsIcon.SetActive(chat.PriceType == 0);
 			item.gemsIcon.SetActive(chat.PriceType == 1);
 			item.buyButton.SetActive(!chat.IsPurchased);
@@ -57,19 +59,39 @@ public class cChatView
 
 	/// <summary>
 	/// Called each frame: the pack nearest the centre is selected, and once the drag is released
-	/// the carousel eases it to the centre.
+	/// the carousel eases it to the centre. While an arrow move runs, the index set by the arrow is
+	/// kept until the panel is within 10 units of it.
 	/// </summary>
 	public void SnapScrollItems()
 	{
 		if (itemCount == 0)
 			return;
-		int nearest = Mathf.RoundToInt(-chatMarketRefs.panel.anchoredPosition.x / itemDistance);
-		selectedChatIndex = Mathf.Clamp(nearest, 0, itemCount - 1);
+		if (!isMoving)
+		{
+			int nearest = Mathf.RoundToInt(-chatMarketRefs.panel.anchoredPosition.x / itemDistance);
+			selectedChatIndex = Mathf.Clamp(nearest, 0, itemCount - 1);
+		}
 		if (!isDragging)
 		{
 			float newPosX = Mathf.Lerp(chatMarketRefs.panel.anchoredPosition.x, selectedChatIndex * -itemDistance, Time.deltaTime * 6f);
 			chatMarketRefs.panel.anchoredPosition = new Vector2(newPosX, chatMarketRefs.panel.anchoredPosition.y);
+			isMoving = isMoving && Mathf.Abs(newPosX - selectedChatIndex * -itemDistance) > 10f;
 		}
+	}
+
+	/// <summary>
+	/// Callers must check the bounds first; this does not clamp the index.
+	/// </summary>
+	public void MoveToNextItem()
+	{
+		isMoving = true;
+		selectedChatIndex += 1;
+	}
+
+	public void MoveToPreviousItem()
+	{
+		isMoving = true;
+		selectedChatIndex -= 1;
 	}
 
 	public void StartDrag()

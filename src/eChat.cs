@@ -21,6 +21,16 @@ public class eChat : MonoBehaviour
 		Singleton<cChat>.Instance.BuyChatPack();
 	}
 
+	public void LeftArrowClicked()
+	{
+		Singleton<cChat>.Instance.LeftArrowClicked();
+	}
+
+	public void RightArrowClicked()
+	{
+		Singleton<cChat>.Instance.RightArrowClicked();
+	}
+
 	public void CloseClicked()
 	{
 		Singleton<cGameAudio>.Instance.PlaySFX(kAudio.SFX.BackButtonSfx);
