@@ -10,6 +10,18 @@ public class PhotonMatchTests : GameTest
 	static int Sq(string name) => cChessBoard.SquareIndex(name);
 	static PhotonRpc LastSent(string method) => PhotonTestPeer.ReceivedRpcs.Last(r => r.Method == method);
 
+	// The rival's client sends a heartbeat every 0.5 s; without one the player checks its own
+	// connection after 2 s of silence.
+	new static void Run(float seconds)
+	{
+		for (float t = 0; t < seconds; t += 0.5f)
+		{
+			if (PhotonTestPeer.Player != null)
+				PhotonTestPeer.RPC("RPCPreLoadState", Rival, 1);
+			GameTest.Run(System.Math.Min(0.5f, seconds - t));
+		}
+	}
+
 	static void RivalMove(string from, string to, int moveCount, PlayerMoveType type = PlayerMoveType.basic)
 	{
 		PhotonTestPeer.RPC("RPCPlayerMove", Rival, Sq(from), Sq(to), -1, -1, moveCount, (int)type, 290);
@@ -22,12 +34,13 @@ public class PhotonMatchTests : GameTest
 		Tap("cChessBoard.SquareTapped " + to, 0.2f);
 	}
 
-	// Both boards loaded: the rival says so once, as its heartbeat does.
+	// Both boards loaded: the rival's heartbeat says so.
 	static void PlayWhenLoaded()
 	{
 		RunUntil(() => cNetwork.Instance.photonRoom.Opponent != null);
-		PhotonTestPeer.RPC("RPCPreLoadState", Rival, 1);
-		RunUntil(() => cNetwork.Instance.gameStarted);
+		for (int i = 0; i < 60 && !cNetwork.Instance.gameStarted; i++)
+			Run(0.5f);
+		Assert.True(cNetwork.Instance.gameStarted);
 	}
 
 	static readonly Hashtable RivalProperties = new Hashtable { { "Level", 3 }, { "Tropies", 40 }, { "GamesWon", 2 }, { "GamesLost", 1 }, { "ChessSetID", 1 }, { "PictureURL", "" } };
