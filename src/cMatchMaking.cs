@@ -140,13 +140,13 @@ public class cMatchMaking : Singleton<cMatchMaking>
 
     public void CloseMatchMaking()
     {
-        // In tutorial mode the tutorial is completed, and the screen closes before leaving the
-        // game.
+        // In tutorial mode the screen closes before leaving the game, and the tutorial-complete
+        // panel then completes the tutorial.
         if (Singleton<cTutorial>.Instance.isTutorialMode)
         {
             Close();
             Singleton<cGame>.Instance.LeaveGame();
-            Singleton<cTutorial>.Instance.TutorialCompleted();
+            Singleton<cTutorial>.Instance.tutorialView.ActivateTutorialCompletedObject();
         }
         else
         {

@@ -50,7 +50,8 @@ public class TutorialTests : GameTest
 
 		RunUntil(() => OnScreen("You Are Ready,\n Go Make Me Proud") && OnScreen("Let's Play"));
 		Tap("eMatchMaking.CloseButtonClicked");
-		Assert.Equal(GameState.RoomSelection, cGame.Instance.gameState);
+		Assert.True(OnScreen("YOU ARE READY, <color=#00cff1ff> CHOOSE A ROOM TO PLAY </color>"));
+		RunUntil(() => cGame.Instance.gameState == GameState.RoomSelection);
 		Assert.False(cTutorial.Instance.isTutorialMode);
 
 		Restart();
