@@ -28,7 +28,7 @@ public class Gradiant : BaseMeshEffect
         // Find the lowest and highest vertex y to set the blend span.
         float bottomY = stream[0].position.y;
         float topY = stream[0].position.y;
-        for (int i = 1; i < vertexHelper.currentVertCount; i++)
+        for (int i = 1; i < stream.Count; i++)
         {
             float y = stream[i].position.y;
             if (y > topY)

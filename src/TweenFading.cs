@@ -30,9 +30,9 @@ public class TweenFading : MonoBehaviour {
 	{
 		var sequence = DOTween.Sequence();
 		// SetLoops(1) plays the tween once. The alternation comes from each sequence's callback
-		// starting the opposite fade.
+		// starting the opposite fade, until the linked GameObject is destroyed.
 		sequence.Append (image.DOFade (fadeOutvalue, speed).SetEase (Ease.Linear).SetLoops(1, LoopType.Yoyo))
-			.AppendCallback (FadeIn);
+			.AppendCallback (FadeIn).SetLink (gameObject);
 		sequence.Play ();
 	}
 
@@ -40,7 +40,7 @@ public class TweenFading : MonoBehaviour {
 	{
 		var sequence = DOTween.Sequence();
         sequence.Append(image.DOFade(fadeInvalue, speed).SetEase(Ease.Linear).SetLoops(1, LoopType.Yoyo))
-			.AppendCallback (FadeOut);
+			.AppendCallback (FadeOut).SetLink (gameObject);
 		sequence.Play ();
 	}
 }

@@ -29,9 +29,9 @@ public class TweenFadingSprite : MonoBehaviour
     {
         var sequence = DOTween.Sequence();
         // Each leg takes speed seconds, so with speed 0.5 one out-and-in cycle lasts 1 second.
-        // Each callback starts a new sequence.
+        // Each callback starts a new sequence, until the linked GameObject is destroyed.
         sequence.Append(spriteRenderer.DOFade(fadeOutvalue, speed).SetEase(Ease.Linear).SetLoops(1, LoopType.Yoyo))
-            .AppendCallback(FadeIn);
+            .AppendCallback(FadeIn).SetLink(gameObject);
         sequence.Play();
     }
 
@@ -39,7 +39,7 @@ public class TweenFadingSprite : MonoBehaviour
     {
         var sequence = DOTween.Sequence();
         sequence.Append(spriteRenderer.DOFade(fadeInvalue, speed).SetEase(Ease.Linear).SetLoops(1, LoopType.Yoyo))
-            .AppendCallback(FadeOut);
+            .AppendCallback(FadeOut).SetLink(gameObject);
         sequence.Play();
     }
 }

@@ -47,9 +47,9 @@ public class cAnalytics : Singleton<cAnalytics>
     // In App Transaction
     public void LogTransaction(string productId, float price, string recipt = null, string signature = null)
     {
-        // The cast truncates toward zero, so 4.995 becomes 499. Unity gets the dollar price, while
-        // GameAnalytics and Adjust get these cents.
-        int centPrice = (int) (price * 100f);
+        // Rounded to whole cents, since a float price such as 4.99 is a little under 499 cents.
+        // Unity gets the dollar price, while GameAnalytics and Adjust get these cents.
+        int centPrice = Mathf.RoundToInt(price * 100f);
 
         unityAnalytics.LogTransaction(productId, price, recipt, signature);
         gameAnalytics.LogTransaction(productId, centPrice, recipt, signature);

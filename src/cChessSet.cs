@@ -119,9 +119,9 @@ public class cChessSet : Singleton<cChessSet>
 		// 99999 acts as an energy value that is never decremented, and zero never goes negative.
 		if( currentChessSet.Energy > 0 && currentChessSet.Energy != 99999){
 			currentChessSet.Energy--;
-			// Saves under currentChessSetIndex, which GetChessSetIndex also rewrites on every
-			// successful lookup, so the last looked-up set decides the slot.
-			masterPrefInstance.UpdateChessSet(currentChessSet,currentChessSetIndex);
+			// The slot is looked up again, since a lookup of another set (a recharge, say) moves
+			// currentChessSetIndex.
+			masterPrefInstance.UpdateChessSet(currentChessSet,GetChessSetIndex(CurrentChessSetID));
 		}
 	}
 
@@ -184,8 +184,7 @@ public class cChessSet : Singleton<cChessSet>
 		for(int i = 0; i < chessSetInventory.Count; i++){
 			chessSet = chessSetInventory[i];
 			if(chessSet.SetID == chessSetID){
-				// Side effect: a successful lookup also moves currentChessSetIndex, which
-				// ConsumeEnergy uses as its save slot.
+				// Side effect: a successful lookup also moves currentChessSetIndex.
 				currentChessSetIndex = i;
 				return i;
 			}

@@ -46,6 +46,7 @@ public class cCoinsMarketView : MonoBehaviour
                                                            Join(coinsMarketRefs.coinItems.transform.DOLocalMoveY(0,
                                                                                                      0.5f).SetEase(Ease.OutCubic)).
                                                                                                      AppendCallback(ActivateLight);
+    seq.SetId(coinsMarket);
     seq.Play();
   }
 
@@ -134,6 +135,8 @@ public class cCoinsMarketView : MonoBehaviour
   /// </summary>
   public void Close()
   {
+    // An enter tween still running would start the light on the closed screen.
+    DOTween.Kill(coinsMarket);
      cCoinsMarket.Instance.StopAllCoroutines();
     cViewStack.Instance.PopView(coinsMarket);
     PlayExitAnimation();

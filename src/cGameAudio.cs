@@ -106,6 +106,7 @@ public class cGameAudio : Singleton<cGameAudio>
     private float maxVolume;
     private rAudio audioRefs;
     private Coroutine playSoundAfterTimeCoroutine;
+    private Coroutine fadeMusicCoroutine;
     #region Core Methods
 
     /// <summary>
@@ -140,7 +141,11 @@ public class cGameAudio : Singleton<cGameAudio>
         {
             MuteMusic();
         }
-        // Resets any earlier fade back to full music volume.
+        // Stops and resets any earlier fade back to full music volume.
+        if (fadeMusicCoroutine != null)
+        {
+            StopCoroutine(fadeMusicCoroutine);
+        }
         musicAudioSource.volume = maxVolume;
         // A track already playing is left alone, so calling this again does not restart it.
         if (!musicAudioSource.isPlaying) 
@@ -170,7 +175,12 @@ public class cGameAudio : Singleton<cGameAudio>
         {
             value = maxVolume;
         }
-        StartCoroutine(FadeMusicCoroutine(value));
+        // An earlier fade still running is stopped, so only the latest one sets the volume.
+        if (fadeMusicCoroutine != null)
+        {
+            StopCoroutine(fadeMusicCoroutine);
+        }
+        fadeMusicCoroutine = StartCoroutine(FadeMusicCoroutine(value));
 
 
     }
@@ -408,13 +418,17 @@ public class cGameAudio : Singleton<cGameAudio>
     
     /// <summary>
     /// Each call adds a new AudioSource to the audio object, and the dictionary keeps only the
-    /// latest one per clip.
+    /// latest one per clip, so a clip already looping is stopped first.
     /// </summary>
     public void PlaySfxInLoop(kAudio.SFX soundClip)
     {
         if(audioSourceDict == null)
         {
             audioSourceDict = new Dictionary<int, AudioSource>();
+        }
+        if (audioSourceDict.ContainsKey((int)soundClip) && audioSourceDict[(int)soundClip] != null)
+        {
+            StopSfxInLoop(soundClip);
         }
 
         AudioSource audio = audioGameObject.AddComponent<AudioSource>();
@@ -456,6 +470,8 @@ public class cGameAudio : Singleton<cGameAudio>
     {
         AudioSource audio = audioSourceDict[(int)soundClip];
         audio.Stop();
+        // The stopped source is removed, so sources do not pile up on the audio object.
+        Destroy(audio);
         audioSourceDict[(int)soundClip] = null;
     }
 

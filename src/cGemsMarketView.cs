@@ -42,6 +42,7 @@ public class cGemsMarketView : MonoBehaviour
                                                            Join(gemsMarketRefs.gemItems.transform.DOLocalMoveY(0,
                                                                                                      0.5f).SetEase(Ease.OutCubic)).
                                                                                                     AppendCallback(ActivateLight);
+    seq.SetId(gemsMarket);
     seq.Play();
   }
 
@@ -126,6 +127,8 @@ public class cGemsMarketView : MonoBehaviour
   /// </summary>
   public void Close()
   {
+    // An enter tween still running would start the light on the closed screen.
+    DOTween.Kill(gemsMarket);
     cGemsMarket.Instance.StopAllCoroutines();
     cViewStack.Instance.PopView(gemsMarket);
     PlayExitAnimation();

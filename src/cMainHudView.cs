@@ -45,6 +45,8 @@ public class cMainHudView
     /// </summary>
     public void ActiveMainHud()
     {
+        // A hide still sliding out would deactivate the HUD at its end, so it is dropped.
+        DOTween.Kill(mainHud);
         mainHud.SetActive(true);
         backgroundRef.background.CrossFadeAlpha(1, 0.4f, false);
         backgroundRef.dark.CrossFadeAlpha(1, 0.4f, false);
@@ -81,7 +83,7 @@ public class cMainHudView
         Sequence seq = DOTween.Sequence();
         // The object is deactivated only after the slide finishes, so the hide animation stays
         // visible.
-        seq.Append(mainHudRefs.header.DOLocalMoveY(100, 0.3f).SetEase(Ease.OutBack)).AppendCallback(hideMainHud);
+        seq.Append(mainHudRefs.header.DOLocalMoveY(100, 0.3f).SetEase(Ease.OutBack)).AppendCallback(hideMainHud).SetId(mainHud);
         seq.Play();
     }
 
@@ -97,8 +99,8 @@ public class cMainHudView
     /// </summary>
     public void ShowReward(int rewardValue, bool isCoinsReward, string rewardText, float speed = 0.07f, bool moveToHudNotAvatar = true, bool doPlayAnimation = true)
     {
-        // reward is a single field, so a second call before the first finishes overwrites it, and
-        // the completion callback destroys only the newest pop-up.
+        // reward is a single field that a second call overwrites, so each completion destroys the
+        // pop-up it showed.
         reward = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Reward"));
         reward.transform.parent = GameObject.Find("MediumLayer").transform;
         reward.transform.localPosition = Vector3.zero;
@@ -166,13 +168,14 @@ public class cMainHudView
             }
             
         }
-        seq.Append(reward.transform.DOScale(Vector3.zero, 0.2f)).AppendCallback(RewardAnimationCompleted);
+        GameObject shownReward = reward;
+        seq.Append(reward.transform.DOScale(Vector3.zero, 0.2f)).AppendCallback(() => RewardAnimationCompleted(shownReward));
         seq.Play();
     }
 
-    private void RewardAnimationCompleted()
+    private void RewardAnimationCompleted(GameObject shownReward)
     {
-        UnityEngine.Object.Destroy(reward);
+        UnityEngine.Object.Destroy(shownReward);
     }
 
     public void AddCoinsAnimation(int coins, float time, float startDelay = 0.0f)

@@ -89,6 +89,8 @@ public class cMainMarket : Singleton<cMainMarket>
 
   public void ExitAnimationCompleted()
   {
+    // The hub's screen is destroyed now, so a later SetAdsObject must not reach its view.
+    mainMarketView = null;
     if(CallBack!=null)
     {
       // Only one pending target runs per close, and it is cleared afterwards.

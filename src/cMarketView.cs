@@ -577,7 +577,9 @@ public class cMarketView : MonoBehaviour, ITableViewDataSource
         marketItem.battryGreenCells.fillAmount = ((float)chessSet.Energy / (float)chessSet.MaxEnergy);
         // With MaxEnergy 10, energy 0 to 2 shows red, 3 to 4 shows red and yellow, and 5 to 9
         // shows neither. Below full, the recharge button appears and the battery is raised to y
-        // 74.2.
+        // 74.2. A reused cell may still show another set's cells, so both are cleared first.
+        marketItem.battryRedCell.SetActive(false);
+        marketItem.battryYellowCell.SetActive(false);
         if (chessSet.Energy<chessSet.MaxEnergy)
         {
             if (chessSet.Energy <= chessSet.MaxEnergy * 0.2f)
@@ -668,6 +670,8 @@ public class cMarketView : MonoBehaviour, ITableViewDataSource
             marketItem.ActiveGlow.SetActive(false);
         }
         marketItem.battryGreenCells.fillAmount = ((float)chessSet.Energy / (float)chessSet.MaxEnergy);
+        marketItem.battryRedCell.SetActive(false);
+        marketItem.battryYellowCell.SetActive(false);
         if (chessSet.Energy < chessSet.MaxEnergy)
         {
             if (chessSet.Energy <= chessSet.MaxEnergy * 0.2f)

@@ -31,14 +31,13 @@ public class cPreviewMarketView
         previewMarketRefs.chessBoard.transform.localPosition = new Vector3(0, -500, 0);
         sequence.Append(previewMarketRefs.logo.transform.DOLocalMoveY(0, 0.5f).SetEase(Ease.OutBack)).
             Join(previewMarketRefs.chessBoard.transform.DOLocalMoveY(0, 0.5f).SetEase(Ease.OutCubic)).
-            AppendCallback(ActivateLight).Play();
+            AppendCallback(ActivateLight).SetId(previewMarket).Play();
     }
 
     void ActivateLight()
     {
-        // The coroutine runs on the coins market singleton, but Close stops coroutines only on the
-        // preview singleton.
-        Singleton<cCoinsMarket>.Instance.StartCoroutine(LightCoroutine());
+        // The coroutine runs on the preview singleton, whose coroutines Close stops.
+        Singleton<cPreviewMarket>.Instance.StartCoroutine(LightCoroutine());
     }
 
     IEnumerator LightCoroutine()
@@ -135,7 +134,8 @@ public class cPreviewMarketView
     public void Close()
     {
         // The view leaves the stack at once, while the object itself is destroyed after the exit
-        // tween.
+        // tween. An enter tween still running would start the light on the closed dialog.
+        DOTween.Kill(previewMarket);
         Singleton<cPreviewMarket>.Instance.StopAllCoroutines();
         Singleton<cViewStack>.Instance.PopView(previewMarket);
         PlayExitAnimation();

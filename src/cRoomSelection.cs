@@ -104,7 +104,8 @@ private CallBackDelegate CallBack;
 
 	public void SetAdsObject()
 	{
-		if(roomSelectionView != null)
+		// The view object outlives its screen, so only an open screen is refreshed.
+		if(roomSelectionView != null && isOpen)
 		{
 			roomSelectionView.SetAdsObject();		
 		}

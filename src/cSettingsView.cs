@@ -17,9 +17,9 @@ public class cSettingsView
 
 	public void Open (bool isOpenFromGamePlay)
 	{
-		// Close is handed to the view stack as the dismiss callback, so closing from the stack
-		// also plays the exit animation.
-		GameObject viewObject = Singleton<cViewStack>.Instance.CreateView ("Settings", Close, ViewScreenType.Dialog, Layer.Medium, false);
+		// cSettings.Close is handed to the view stack as the dismiss callback, so closing from the
+		// stack also clears its open flag and plays the exit animation.
+		GameObject viewObject = Singleton<cViewStack>.Instance.CreateView ("Settings", Singleton<cSettings>.Instance.Close, ViewScreenType.Dialog, Layer.Medium, false);
 		settingsRef = viewObject.GetComponent<rSettings> ();
 		// Starts at zero scale so PlayInitialAnimation can grow it in; without this the panel
 		// would show at full size first.

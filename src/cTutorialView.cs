@@ -658,9 +658,13 @@ public class cTutorialView : MonoBehaviour
         tutorialRefs.hand.gameObject.SetActive(true);
         tutorialRefs.hand.localPosition = handPosition;
         tutorialRefs.hand.transform.localScale = Vector3.zero;
-        // Kills any running hand sequence before a new pointer appears at the new position.
+        // Kills any running hand sequence and its loop before a new pointer appears at the new
+        // position.
         if (handSequence != null) {
             handSequence.Kill();
+        }
+        if (handAnimationCoroutine != null) {
+            tutorialInstance.StopCoroutine(handAnimationCoroutine);
         }
 
         handSequence = DOTween.Sequence();

@@ -296,7 +296,8 @@ public class cEconomyReader : Singleton<cEconomyReader> {
 	float toFloat(string val){
 		if (val.Length == 0 || val == "-")
 			return 0f;
-		return float.Parse(val);
+		// The sheet writes decimals with a dot, whatever the device's culture.
+		return float.Parse(val, System.Globalization.CultureInfo.InvariantCulture);
 	}
 
 	int toInt(string val){

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -32,6 +33,25 @@ public class EconomyTests : GameTest
 		Assert.Equal(economy.OpponentsNameList.Count, Resources.LoadAll<Texture>("ProfilePictures").Length);
 		Assert.Equal(3, economy.ScanriosBaseGameList.Count);
 		Assert.Equal(4, economy.LoadingTextList.Count);
+	}
+
+	[Fact]
+	public void PricesAreReadAlikeOnADeviceWithADecimalComma()
+	{
+		CultureInfo decimalComma = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+		decimalComma.NumberFormat.NumberDecimalSeparator = ",";
+		decimalComma.NumberFormat.NumberGroupSeparator = ".";
+		CultureInfo deviceCulture = CultureInfo.CurrentCulture;
+		try
+		{
+			CultureInfo.CurrentCulture = decimalComma;
+			cEconomyReader.Instance.Open();
+		}
+		finally
+		{
+			CultureInfo.CurrentCulture = deviceCulture;
+		}
+		Assert.Equal(0.99f, cEconomyReader.Instance.CoinMarketItems[0].Price);
 	}
 
 	[Fact]

@@ -62,6 +62,31 @@ public class MarketTests : GameTest
 	}
 
 	[Fact]
+	public void ACellBoundAgainShowsTheBatteryOfItsNewSet()
+	{
+		StartGame();
+		OpenSetsMarket();
+		Tap(SetCell(2) + ".BuyButtonClicked", 3f);
+		for (int game = 0; game < 8; game++)
+			cChessSet.Instance.ConsumeEnergy();
+
+		// A cell showing Classic's red battery is bound again to the full Default set, as the list
+		// does when it reuses a cell.
+		Tap("eMarket.MySetsTabClicked");
+		cMarketView view = UnityEngine.Object.FindObjectOfType<cMarketView>();
+		rMarketItem cell = (rMarketItem)view.mySetsView.GetCellAtRow(1);
+		Assert.True(cell.battryRedCell.activeSelf);
+		view.LoadMySetsItemsData(0, cell);
+		Assert.False(cell.battryRedCell.activeSelf);
+
+		Tap("eMarket.StandardTabClicked");
+		cell = (rMarketItem)view.standardView.GetCellAtRow(1);
+		Assert.True(cell.battryRedCell.activeSelf);
+		view.LoadStandardSetsItemsData(0, cell);
+		Assert.False(cell.battryRedCell.activeSelf);
+	}
+
+	[Fact]
 	public void APaidGemPackGrantsItsGemsOnceAndAnUnpaidOneGrantsNothing()
 	{
 		StartGame();

@@ -71,6 +71,13 @@ public class SettingsTests : GameTest
 		Tap("eRoomSelection.MarketClicked");
 		Tap("eMainMarket.AdsClicked", 3f);
 		Assert.Equal(500 + 2 * kAds.kAdsReward, cPlayer.Instance.GetCoins());
+
+		// The ads' state reaches a screen only while it is shown.
+		Tap("cRoomSelection.SetAdsObject");
+		Input.PressKey(KeyCode.Escape);
+		Run(1f);
+		Assert.NotNull(Object.FindObjectOfType<eRoomSelection>());
+		Tap("cMainMarket.SetAdsObject");
 	}
 
 	[Fact]

@@ -22,6 +22,15 @@ public class StartTests : GameTest
 	}
 
 	[Fact]
+	public void TheMainHudShownAgainWhileItSlidesAwayStaysShown()
+	{
+		StartGame();
+		Tap("cMainHud.DeavtiveMainHud", 0.1f);
+		Tap("cMainHud.ActiveMainHud");
+		Assert.NotNull(Object.FindObjectOfType<rMainHud>());
+	}
+
+	[Fact]
 	public void TheBackKeyReturnsToThePreviousScreenAndAsksBeforeQuitting()
 	{
 		StartGame();

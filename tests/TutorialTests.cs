@@ -9,8 +9,8 @@ public class TutorialTests : GameTest
 	/// <summary>Shown, it pops in mirrored (y scale -1) for three seconds.</summary>
 	static Transform ClockStartsPopup => Object.FindObjectOfType<rTutorial>().clockStartsPopup;
 
-	/// <summary>From a first start up to the three-seconds panel, the trainer's second move made.</summary>
-	void PlayToTheMatingStep()
+	/// <summary>From a first start up to the player's first move, the hand pointing at e7.</summary>
+	void PlayToThePlayersFirstMove()
 	{
 		StartGame(tutorialDone: false);
 		Tap("eTutorial.WelcomeColliderClicked");
@@ -18,6 +18,12 @@ public class TutorialTests : GameTest
 		Tap("eTutorial.GameMode2DClicked");
 		Tap("eTutorial.GameModeOkButtonClicked");
 		RunUntil(() => cTutorial.Instance.tutorialSteps == 5);
+	}
+
+	/// <summary>From a first start up to the three-seconds panel, the trainer's second move made.</summary>
+	void PlayToTheMatingStep()
+	{
+		PlayToThePlayersFirstMove();
 		Assert.Equal(0, Board.PieceAt("f2"));
 		Tap("cChessBoard.SquareTapped e7");
 		Tap("cChessBoard.SquareTapped e5");
@@ -56,6 +62,21 @@ public class TutorialTests : GameTest
 
 		Restart();
 		Assert.Equal(GameState.RoomSelection, cGame.Instance.gameState);
+	}
+
+	[Fact]
+	public void AHandMovedToANewSquareRestsOnceHidden()
+	{
+		PlayToThePlayersFirstMove();
+		cTutorial.Instance.tutorialView.ActivateHand(new Vector3(66f, -136f, 0f));
+		cTutorial.Instance.tutorialView.DeactivateHand();
+		Transform hand = Object.FindObjectOfType<rTutorial>().hand;
+		Vector3 rest = hand.localEulerAngles;
+		for (int step = 0; step < 30; step++)
+		{
+			Run(0.1f);
+			Assert.Equal(rest, hand.localEulerAngles);
+		}
 	}
 
 	[Fact]

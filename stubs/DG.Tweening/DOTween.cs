@@ -23,6 +23,7 @@ namespace DG.Tweening
         internal Tween parent;
         internal object target;
         internal object id;
+        internal UnityEngine.GameObject link;
         internal TweenCallback onComplete, onKill, onStart, onUpdate, onStepComplete;
 
         internal Tween() => DOTween.tweens.Add(this);
@@ -88,6 +89,7 @@ namespace DG.Tweening
         internal void Advance(float dt)
         {
             if (!playing || killed) return;
+            if (!ReferenceEquals(link, null) && link == null) { Kill(false); return; }
             if (delayed < delay) { delayed += dt; if (delayed < delay) return; dt = delayed - delay; }
             Goto(position + dt);
         }

@@ -15,6 +15,8 @@ namespace DG.Tweening
         public static T SetAutoKill<T>(this T t, bool autoKill = true) where T : Tween { t.autoKill = autoKill; return t; }
         public static T SetId<T>(this T t, object id) where T : Tween { t.id = id; return t; }
         public static T SetTarget<T>(this T t, object target) where T : Tween { t.target = target; return t; }
+        /// <summary>The tween is killed once the GameObject is destroyed.</summary>
+        public static T SetLink<T>(this T t, GameObject gameObject) where T : Tween { t.link = gameObject; return t; }
         public static T SetUpdate<T>(this T t, bool isIndependentUpdate) where T : Tween => t;
         public static T SetUpdate<T>(this T t, UpdateType updateType, bool isIndependentUpdate = false) where T : Tween => t;
         public static T SetRelative<T>(this T t, bool isRelative = true) where T : Tween => t;
