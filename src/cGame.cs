@@ -214,8 +214,8 @@ public class cGame : Singleton<cGame>
                     int opponentGameType = gameType;
                     if (gameType == 3)
                     {
-                        gameType = UnityEngine.Random.Range(2, 4);
-                        opponentGameType = UnityEngine.Random.Range(2, 4);
+                        gameType = UnityEngine.Random.Range(1, 3);
+                        opponentGameType = UnityEngine.Random.Range(1, 3);
                     }
                     chessBoard.PlayRandomChessGame(Singleton<cRandomGame>.Instance.GetRandomGameWithType(gameType),
                         Singleton<cRandomGame>.Instance.GetRandomGameWithType(opponentGameType));
@@ -226,8 +226,8 @@ public class cGame : Singleton<cGame>
                     int opponentGameType = gameType;
                     if (gameType == 3)
                     {
-                        gameType = UnityEngine.Random.Range(2, 4);
-                        opponentGameType = UnityEngine.Random.Range(2, 4);
+                        gameType = UnityEngine.Random.Range(1, 3);
+                        opponentGameType = UnityEngine.Random.Range(1, 3);
                     }
                     chessBoard.PlayRandomChessGame(Singleton<cRandomGame>.Instance.GetRandomGameWithType(gameType),
                         Singleton<cRandomGame>.Instance.GetRandomGameWithType(opponentGameType));

@@ -61,9 +61,9 @@ public class cHudView : Singleton<cHudView>
 
     public void Close()
     {
-        // Clearing both flags makes the while loops in the reconnect coroutines end.
-        isPlayerConnected = false;
-        isOpponentConnected = false;
+        // Setting both flags makes the while loops in the reconnect coroutines end.
+        isPlayerConnected = true;
+        isOpponentConnected = true;
 
         if (reconnectingCoroutine != null)
         {
@@ -828,17 +828,20 @@ public class cHudView : Singleton<cHudView>
         if (reconnectingCoroutine != null)
         {
             Singleton<cHud>.Instance.StopCoroutine(reconnectingCoroutine);
+        }
+        if (remainingTimeCoroutine != null)
+        {
             Singleton<cHud>.Instance.StopCoroutine(remainingTimeCoroutine);
         }
 
-        // Each flag is restored only for a side that is connected again. This keeps the other
-        // side's notice active if it is still offline.
-        if (gameInstance.PlayerConnection == GameConnectionState.Connected)
+        // Each flag is restored for a side that is not gone for good. A side still offline then
+        // gets its notice, animation and countdown again from the check below.
+        if (gameInstance.PlayerConnection != GameConnectionState.Disconnected)
         {
             isPlayerConnected = true;
         }
 
-        if (gameInstance.OpponentConnection == GameConnectionState.Connected)
+        if (gameInstance.OpponentConnection != GameConnectionState.Disconnected)
         {
             isOpponentConnected = true;
         }

@@ -79,12 +79,12 @@ public class cMatchMaking : Singleton<cMatchMaking>
     {
         if (!isSilhouette)
         {
-            // The stored index moves forward one per opponent and wraps to 1 at the end, which
-            // skips the silhouette. With 10 pictures, index 10 wraps to 1.
+            // The stored index moves forward one per opponent and wraps to 1 at the last picture,
+            // which skips the silhouette and Trainer Joe. With 10 pictures, index 9 wraps to 1.
             Singleton<cMasterPrefs>.Instance.OpponentRandomProfilePicIndex++;
             profilePictureIndex = Singleton<cMasterPrefs>.Instance.OpponentRandomProfilePicIndex;
 
-            if (profilePictureIndex >= profilePictures.Length)
+            if (profilePictureIndex >= profilePictures.Length - 1)
             {
                 Singleton<cMasterPrefs>.Instance.OpponentRandomProfilePicIndex = 1;
                 profilePictureIndex = Singleton<cMasterPrefs>.Instance.OpponentRandomProfilePicIndex;

@@ -860,10 +860,10 @@ public class cMatchMakingView {
 			showResultInitialSequence.Kill();
 		}
 		if (coinsAnimationCoroutine != null) {
-			Singleton<cMatchMaking>.Instance.StopCoroutine(coinsAnimationCoroutine);
+			Singleton<cMainHud>.Instance.StopCoroutine(coinsAnimationCoroutine);
 		}
 		if (trophiesAnimationCoroutine != null) {
-			Singleton<cMatchMaking>.Instance.StopCoroutine(trophiesAnimationCoroutine);
+			Singleton<cMainHud>.Instance.StopCoroutine(trophiesAnimationCoroutine);
 		}
 		Singleton<cViewStack>.Instance.PopView(matchMaking);
 		// Ends the search, status and cycling coroutines, which were started on the matchmaking

@@ -49,8 +49,8 @@ public class cMoveSet
 			toValue = cValueModifiers.Positions_Bishop[at];
 		}
 		else if (type == 5) {
-			fromValue = cValueModifiers.Positions_Bishop[from];
-			toValue = cValueModifiers.Positions_Bishop[at];
+			fromValue = cValueModifiers.Positions_Queen[from];
+			toValue = cValueModifiers.Positions_Queen[at];
 		}
 
 		// The sbyte cast wraps differences outside -128..127.

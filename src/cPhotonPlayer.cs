@@ -328,17 +328,21 @@ public class cPhotonPlayer : MonoBehaviour {
 
 		if(playerConnectivityPingCoroutine != null) {
 			StopCoroutine(playerConnectivityPingCoroutine) ;
+			playerConnectivityPingCoroutine = null ;
 		}
 	}
 
 
 	public void CheckForOpponent() {
 		
-		// A match already running means this is a return after a drop: the timer is reset and the
-		// clock is resynced.
+		// A match already running means this is a return after a drop: the timer is reset, the
+		// clock is resynced and the heartbeat stopped by the drop starts again.
 		if(isMatchStarted) {
 			opponentPingDelay = 0f ;
 			isSyncOpponentTime = true ;
+			if(playerConnectivityPingCoroutine == null) {
+				playerConnectivityPingCoroutine = StartCoroutine(PlayerConnectivityPingCoroutine());
+			}
 
 		} else if(PhotonNetwork.room.playerCount > 1) {
 			

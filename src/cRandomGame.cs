@@ -138,12 +138,12 @@ public class cRandomGame : Singleton<cRandomGame>
                 // 62, so remaining is 11 and the code is redrawn from 1 to 4.
                 if ((piecePoints + points + MaximumNewPieces) > maximumPoints)
                 {
-                    // Each slot has its own thresholds; when none of them matches, the drawn value
-                    // is kept.
+                    // Each slot has its own thresholds: codes 1 to 4 (up to 5 points), codes 3 and 4
+                    // (3 points), or a pawn when less is left.
                     if (i == 12)
                     {
                         int remainingPieces = maximumPoints - points;
-                        if (remainingPieces == 4)
+                        if (remainingPieces <= 6)
                         {
                             val = 1;
                         }
@@ -153,13 +153,13 @@ public class cRandomGame : Singleton<cRandomGame>
                         }
                         else if (remainingPieces > 6)
                         {
-                            val = (sbyte)Random.Range(1, 4);
+                            val = (sbyte)Random.Range(3, 5);
                         }
                     }
                     else if (i == 13)
                     {
                         int remainingPieces = maximumPoints - points;
-                        if (remainingPieces == 3)
+                        if (remainingPieces <= 5)
                         {
                             val = 1;
                         }
@@ -169,13 +169,13 @@ public class cRandomGame : Singleton<cRandomGame>
                         }
                         else if (remainingPieces > 5)
                         {
-                            val = (sbyte)Random.Range(1, 4);
+                            val = (sbyte)Random.Range(3, 5);
                         }
                     }
                     else if (i == 14)
                     {
                         int remainingPieces = maximumPoints - points;
-                        if (remainingPieces == 2)
+                        if (remainingPieces <= 3)
                         {
                             val = 1;
                         }
@@ -185,13 +185,13 @@ public class cRandomGame : Singleton<cRandomGame>
                         }
                         else if (remainingPieces > 3)
                         {
-                            val = (sbyte)Random.Range(1, 4);
+                            val = (sbyte)Random.Range(3, 5);
                         }
                     }
                     else if (i == 15)
                     {
                         int remainingPieces = maximumPoints - points;
-                        if (remainingPieces < 2)
+                        if (remainingPieces < 4)
                         {
                             val = 1;
                         }
@@ -201,7 +201,7 @@ public class cRandomGame : Singleton<cRandomGame>
                         }
                         else if (remainingPieces > 3)
                         {
-                            val = (sbyte)Random.Range(1, 4);
+                            val = (sbyte)Random.Range(3, 5);
                         }
                     }
                 }
@@ -264,26 +264,25 @@ public class cRandomGame : Singleton<cRandomGame>
                 sbyte val = (sbyte)Random.Range(1, 5);
 
                 int piecePoints = GetPiecePoints(val);
-                // Unlike the 62-point generator, this check reserves nothing for the slots still
-                // to fill.
-                if ((piecePoints + points) > maximumPoints)
+                // As in the 62-point generator, one point is reserved for each slot still to fill.
+                if ((piecePoints + points + 15 - i) > maximumPoints)
                 {
                     if (i == 13)
                     {
                         int remainingPieces = maximumPoints - points;
-                        if (remainingPieces == 3)
+                        if (remainingPieces <= 5)
                         {
                             val = 1;
                         }
                         else if (remainingPieces > 5)
                         {
-                            val = (sbyte)Random.Range(1, 4);
+                            val = (sbyte)Random.Range(3, 5);
                         }
                     }
                     else if (i == 14)
                     {
                         int remainingPieces = maximumPoints - points;
-                        if (remainingPieces == 2)
+                        if (remainingPieces <= 3)
                         {
                             val = 1;
                         }
@@ -293,13 +292,13 @@ public class cRandomGame : Singleton<cRandomGame>
                         }
                         else if (remainingPieces > 3)
                         {
-                            val = (sbyte)Random.Range(1, 4);
+                            val = (sbyte)Random.Range(3, 5);
                         }
                     }
                     else if (i == 15)
                     {
                         int remainingPieces = maximumPoints - points;
-                        if (remainingPieces < 2)
+                        if (remainingPieces < 4)
                         {
                             val = 1;
                         }
@@ -309,7 +308,7 @@ public class cRandomGame : Singleton<cRandomGame>
                         }
                         else if (remainingPieces > 3)
                         {
-                            val = (sbyte)Random.Range(1, 4);
+                            val = (sbyte)Random.Range(3, 5);
                         }
                     }
                 }
@@ -356,8 +355,8 @@ public class cRandomGame : Singleton<cRandomGame>
     }
 
     /// <summary>
-    /// Point value of a piece code: 1→1, 2→3, 3→3, 4→5. Any other code, including 5 and 6, scores
-    /// 9.
+    /// Point value of a piece code, as the board counts it: 1→1, 2 (rook)→5, 3→3, 4→3. Any other
+    /// code, including 5 and 6, scores 9.
     /// </summary>
     private int GetPiecePoints(sbyte piece)
     {
@@ -368,7 +367,7 @@ public class cRandomGame : Singleton<cRandomGame>
 
         if (piece == 2)
         {
-            return 3;
+            return 5;
         }
         
         if (piece == 3)
@@ -378,7 +377,7 @@ public class cRandomGame : Singleton<cRandomGame>
 
         if (piece == 4)
         {
-            return 5;
+            return 3;
         }
 
         return 9;
@@ -434,12 +433,12 @@ public class cRandomGame : Singleton<cRandomGame>
                 sbyte val = (sbyte)Random.Range(1, 5);
 
                 int piecePoints = GetPiecePoints(val);
-                if ((piecePoints + points) > maximumPoints)
+                if ((piecePoints + points + 15 - i) > maximumPoints)
                 {
                     if (i == 13)
                     {
                         int remainingPieces = maximumPoints - points;
-                        if (remainingPieces == 3)
+                        if (remainingPieces <= 5)
                         {
                             val = 1;
                         }
@@ -449,13 +448,13 @@ public class cRandomGame : Singleton<cRandomGame>
                         }
                         else if (remainingPieces > 5)
                         {
-                            val = (sbyte)Random.Range(1, 4);
+                            val = (sbyte)Random.Range(3, 5);
                         }
                     }
                     else if (i == 14)
                     {
                         int remainingPieces = maximumPoints - points;
-                        if (remainingPieces == 2)
+                        if (remainingPieces <= 3)
                         {
                             val = 1;
                         }
@@ -465,13 +464,13 @@ public class cRandomGame : Singleton<cRandomGame>
                         }
                         else if (remainingPieces > 3)
                         {
-                            val = (sbyte)Random.Range(1, 4);
+                            val = (sbyte)Random.Range(3, 5);
                         }
                     }
                     else if (i == 15)
                     {
                         int remainingPieces = maximumPoints - points;
-                        if (remainingPieces < 2)
+                        if (remainingPieces < 4)
                         {
                             val = 1;
                         }
@@ -481,7 +480,7 @@ public class cRandomGame : Singleton<cRandomGame>
                         }
                         else if (remainingPieces > 3)
                         {
-                            val = (sbyte)Random.Range(1, 4);
+                            val = (sbyte)Random.Range(3, 5);
                         }
                     }
                 }

@@ -110,6 +110,26 @@ public class PhotonMatchTests : GameTest
 	}
 
 	[Fact]
+	public void TheReconnectCountdownRunsWhileThePlayerIsOfflineAndEndsWithTheHud()
+	{
+		StartMatchInOwnRoom();
+		cNetwork.Instance.OpponentStateChanged(kPhoton.OPPONENT_STATE.Offline);
+		cGame.Instance.GamePlayerStateChanged(GameConnectionState.Offline);
+		GameTest.Run(1f);
+		// The rival is back while the player is still offline.
+		cNetwork.Instance.OpponentStateChanged(kPhoton.OPPONENT_STATE.Connected);
+		UnityEngine.UI.Text remaining = UnityEngine.Object.FindObjectOfType<rHud>().remainingTime;
+		string shown = remaining.text;
+		GameTest.Run(2f);
+		Assert.NotEqual(shown, remaining.text);
+
+		cHud.Instance.Close();
+		shown = remaining.text;
+		GameTest.Run(2f);
+		Assert.Equal(shown, remaining.text);
+	}
+
+	[Fact]
 	public void AnIllegalRivalMoveEndsAsHacking()
 	{
 		StartMatchInOwnRoom();
@@ -120,14 +140,20 @@ public class PhotonMatchTests : GameTest
 	}
 
 	[Fact]
-	public void TheRivalLeavingMidGameWinsItForThePlayer()
+	public void TheRivalDroppingMidGameWinsItForThePlayerAndOnItsReturnItHearsSo()
 	{
 		StartMatchInOwnRoom();
 		PlayerMove("e2", "e4");
-		PhotonTestPeer.LeaveRoom();
+		PhotonTestPeer.LeaveRoom(inactive: true);
 		Run(0.5f);
 		Assert.Equal(MatchResult.PlayerWon, cGame.Instance.matchResult);
 		Assert.Equal(MatchResultType.Disconnected, cGame.Instance.matchResultType);
 		Assert.True(OnScreen("Opponent Left"));
+
+		// A rival that dropped and returns is told the result by the player's heartbeat.
+		PhotonTestPeer.ReceivedRpcs.Clear();
+		PhotonTestPeer.ReturnToRoom();
+		GameTest.Run(1.5f);
+		Assert.Equal(new object[] { 0, 3 }, LastSent("RPCPlayerMoveReceived").Args.Skip(3));
 	}
 }

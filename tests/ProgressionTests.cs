@@ -95,7 +95,7 @@ public class ProgressionTests : GameTest
 	}
 
 	[Fact]
-	public void TheEngineOpponentOnlyGetsUnlockedSets()
+	public void TheEngineOpponentGetsOnlyUnlockedSetsAndNeverTheTrainersPicture()
 	{
 		StartGame();
 		cPlayer p = cPlayer.Instance;
@@ -105,6 +105,7 @@ public class ProgressionTests : GameTest
 		{
 			p.LoadAIData();
 			Assert.Contains(sets, s => s.SetID == p.opponent.ChessSetID);
+			Assert.NotEqual("Trainer Joe", p.opponent.Name);
 		}
 	}
 }
