@@ -149,9 +149,10 @@ public class cPhotonPlayer : MonoBehaviour {
 		
 		if(playerId != PhotonNetwork.player.ID) {
 
-			// The acknowledgement carries the opponent's last accepted count. With a queue of [5,
-			// 6], an ack of 5 removes 5 and starts resending 6, while an ack of 4 changes nothing.
-			if(playerMoveQueue != null && playerMoveQueue.Count > 0 && playerMoveQueue.Peek().MoveCount == opponentMoveCount) {
+			// The acknowledgement carries the opponent's last count, which is past ours once it has
+			// answered. With a queue of [5, 6], an ack of 5 or more removes 5 and starts resending
+			// 6, while an ack of 4 changes nothing.
+			if(playerMoveQueue != null && playerMoveQueue.Count > 0 && playerMoveQueue.Peek().MoveCount <= opponentMoveCount) {
 				Debug.Log("Latest move RECEIEVED") ;
 				StopCoroutine(playerMoveCoroutine) ;
 				playerMoveQueue.Dequeue() ;

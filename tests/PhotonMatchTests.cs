@@ -130,6 +130,20 @@ public class PhotonMatchTests : GameTest
 	}
 
 	[Fact]
+	public void ARivalAnsweringBeforeItsHeartbeatStillLetsThePlayersNextMoveOut()
+	{
+		StartMatchInOwnRoom();
+		PlayerMove("e2", "e4");
+		RivalMove("e7", "e5", 2);
+		// The rival's heartbeat now carries its own count.
+		PhotonTestPeer.RPC("RPCPlayerMoveReceived", Rival, 2, 300, -1, -1);
+		Run(0.5f);
+		PlayerMove("d2", "d4");
+		Run(1f);
+		Assert.Equal(3, LastSent("RPCPlayerMove").Args[5]);
+	}
+
+	[Fact]
 	public void AnIllegalRivalMoveEndsAsHacking()
 	{
 		StartMatchInOwnRoom();
