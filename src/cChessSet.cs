@@ -235,11 +235,10 @@ public class cChessSet : Singleton<cChessSet>
 }
 
 public enum SetType{
-	STANDARD_SET,IMPERIAL_SET,
-	Standard = STANDARD_SET, Premium = IMPERIAL_SET, Country
+	Standard,Premium,Country
 }
 
-public enum CostType{ COINS,GEMS, gems = GEMS}
+public enum CostType{ Coins,Gems}
 
 /// <summary>
 /// One chess set row from the economy sheet, also used as the stored inventory entry.

@@ -155,7 +155,7 @@ public class cMarket : Singleton<cMarket>
     }
     // The full cost must be covered; the set is stored before the balance is lowered, and a
     // shortfall sends the player to the matching currency shop.
-    if(chessSet.CostType == CostType.gems)//in gems
+    if(chessSet.CostType == CostType.Gems)//in gems
     {
       if(chessSet.Cost <= cPlayer.Instance.GetGems())
       {
@@ -236,7 +236,7 @@ public class cMarket : Singleton<cMarket>
       cCommonDialog.Instance.Show("Sorry","Battry Is Already 100% Charged",DialogButtonType.Ok,null);
       return;
     }
-    if(chessSet.RechargeCostType == CostType.gems)
+    if(chessSet.RechargeCostType == CostType.Gems)
     {
       if(chessSet.RechargeCost <= cPlayer.Instance.GetGems())
       {

@@ -333,7 +333,7 @@ public class cMarketView : MonoBehaviour, ITableViewDataSource
             setsRefDict.Remove(chessSet.SetID);
             setsRefDict.Add(chessSet.SetID, marketItem);
         }
-        if (chessSet.CostType == CostType.gems)
+        if (chessSet.CostType == CostType.Gems)
         {
             marketItem.buySmallGemIcon.SetActive(true);
             marketItem.buySmallCoinIcon.SetActive(false);
@@ -425,7 +425,7 @@ public class cMarketView : MonoBehaviour, ITableViewDataSource
         marketItem.otherItems.SetActive(true);
         marketItem.mySetsItems.SetActive(false);
         marketItem.otherItems.transform.localScale = Vector3.one;
-        if (chessSet.CostType == CostType.gems)
+        if (chessSet.CostType == CostType.Gems)
         {
             marketItem.buySmallGemIcon.SetActive(true);
             marketItem.buySmallCoinIcon.SetActive(false);
@@ -495,7 +495,7 @@ public class cMarketView : MonoBehaviour, ITableViewDataSource
         marketItem.otherItems.SetActive(true);
         marketItem.mySetsItems.SetActive(false);
         marketItem.otherItems.transform.localScale = Vector3.one;
-        if (chessSet.CostType == CostType.gems)
+        if (chessSet.CostType == CostType.Gems)
         {
             marketItem.buySmallGemIcon.SetActive(true);
             marketItem.buySmallCoinIcon.SetActive(false);
@@ -548,7 +548,7 @@ public class cMarketView : MonoBehaviour, ITableViewDataSource
         {
             marketItem.currentCharging.text = chessSet.Energy + "/ " + chessSet.MaxEnergy;
         }
-        if (chessSet.RechargeCostType == CostType.gems)
+        if (chessSet.RechargeCostType == CostType.Gems)
         {
             marketItem.rechargeSmallGemIcon.SetActive(true);
             marketItem.rechargeSmallCoinIcon.SetActive(false);
@@ -647,7 +647,7 @@ public class cMarketView : MonoBehaviour, ITableViewDataSource
         marketItem.mySetsItems.SetActive(true);
         marketItem.otherItems.SetActive(false);
         marketItem.currentCharging.text = chessSet.Energy + "/ " + chessSet.MaxEnergy;
-        if (chessSet.RechargeCostType == CostType.gems)
+        if (chessSet.RechargeCostType == CostType.Gems)
         {
             marketItem.rechargeSmallGemIcon.SetActive(true);
             marketItem.rechargeSmallCoinIcon.SetActive(false);
@@ -737,7 +737,7 @@ public class cMarketView : MonoBehaviour, ITableViewDataSource
             .AppendCallback(BattryFill)
             .Append(marketItem.Bettry.transform.DOShakePosition(0.5f,10f,300,90f,false,true))
             .Play();
-        if (chessSet.CostType == CostType.gems)
+        if (chessSet.CostType == CostType.Gems)
         {
             Singleton<cGameAudio>.Instance.PlaySFX(kAudio.SFX.BuyWithGemsSfx);
         }

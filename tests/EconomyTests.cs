@@ -22,7 +22,7 @@ public class EconomyTests : GameTest
 
 		Assert.Equal(1, economy.ChessSetsList[0].SetID);
 		Assert.Equal(SetType.Premium, economy.ChessSetsList[2].SetType);
-		Assert.Equal(CostType.gems, economy.ChessSetsList[2].RechargeCostType);
+		Assert.Equal(CostType.Gems, economy.ChessSetsList[2].RechargeCostType);
 		Assert.Equal(25, economy.LevelProgressList.Count);
 		Assert.Equal(300, economy.LevelProgressList[1].TotalXPRequired);
 		Assert.Equal(new[] { 1, 2, 3 }, economy.GemsMarketItems.Select(i => i.ID));
