@@ -116,8 +116,8 @@ public class cChessSet : Singleton<cChessSet>
 	}
 
 	public void ConsumeEnergy(){
-		// 99999 acts as an energy value that is never decremented, and zero never goes negative.
-		if( currentChessSet.Energy > 0 && currentChessSet.Energy != 99999){
+		// Infinite energy is never decremented, and zero never goes negative.
+		if( currentChessSet.Energy > 0 && currentChessSet.Energy != kChessSet.kInfiniteEnergy){
 			currentChessSet.Energy--;
 			// The slot is looked up again, since a lookup of another set (a recharge, say) moves
 			// currentChessSetIndex.

@@ -38,14 +38,14 @@ public class cMainMarket : Singleton<cMainMarket>
 
   public void OpenChessMarket()
   {
-    cAnalytics.Instance.LogEvent("SubMarketOpen:MarketType:","Pieces");
+    cAnalytics.Instance.LogEvent(kAnalytics.kSubMarketOpenWithType,kAnalytics.kPieces);
     cMarket.Instance.Open(cMarket.Market.Standard);
   }
 
   public void OpenChatMarket()
   {
     cGame.Instance.gameState = GameState.Chat;
-    cAnalytics.Instance.LogEvent("SubMarketOpen:MarketType:","Chat");
+    cAnalytics.Instance.LogEvent(kAnalytics.kSubMarketOpenWithType,kAnalytics.kChat);
     // The delegate binds cChat.Instance now, at click time, not when the exit finishes.
     CallBack = new cMainMarket.CallBackDelegate(cChat.Instance.Open);
     Close();
@@ -62,8 +62,8 @@ public class cMainMarket : Singleton<cMainMarket>
   public void OpenGemsMarket()
   {
     cGame.Instance.gameState = GameState.GemsMarket;
-    cAnalytics.Instance.LogEvent("SubMarketOpen:MarketType:","Gems");
-    cAnalytics.Instance.LogEvent("GemsMarketOpen:Sender:","Market");
+    cAnalytics.Instance.LogEvent(kAnalytics.kSubMarketOpenWithType,kAnalytics.kGems);
+    cAnalytics.Instance.LogEvent(kAnalytics.kGemsMarketOpenWithSender,kAnalytics.kMarket);
     CallBack = new cMainMarket.CallBackDelegate(cGemsMarket.Instance.Open);
     Close();
   }
@@ -71,8 +71,8 @@ public class cMainMarket : Singleton<cMainMarket>
   public void OpenCoinMarket()
   {
     cGame.Instance.gameState = GameState.CoinsMarket;
-    cAnalytics.Instance.LogEvent("SubMarketOpen:MarketType:","Coins");
-    cAnalytics.Instance.LogEvent("CoinsMarketOpen:Sender:","Market");
+    cAnalytics.Instance.LogEvent(kAnalytics.kSubMarketOpenWithType,kAnalytics.kCoins);
+    cAnalytics.Instance.LogEvent(kAnalytics.kCoinsMarketOpenWithSender,kAnalytics.kMarket);
     CallBack = new cMainMarket.CallBackDelegate(cCoinsMarket.Instance.Open);
     Close();
   }

@@ -167,7 +167,7 @@ public class cMarket : Singleton<cMarket>
       }
       else//Don Have Enough Gems
       {
-        cAnalytics.Instance.LogEvent("GemsMarketOpen:Sender:","Dialog");
+        cAnalytics.Instance.LogEvent(kAnalytics.kGemsMarketOpenWithSender,kAnalytics.kDialog);
         cMainHud.Instance.GemsMarketPressed();
       }
     }
@@ -183,7 +183,7 @@ public class cMarket : Singleton<cMarket>
       }
       else
       {
-        cAnalytics.Instance.LogEvent("CoinsMarketOpen:Sender:","Dialog");
+        cAnalytics.Instance.LogEvent(kAnalytics.kCoinsMarketOpenWithSender,kAnalytics.kDialog);
         cMainHud.Instance.CoinsMarketPressed();
       }
     }

@@ -539,8 +539,8 @@ public class cMarketView : MonoBehaviour, ITableViewDataSource
     {
         marketItem.mySetsItems.SetActive(true);
         marketItem.otherItems.SetActive(false);
-        // A MaxEnergy of 99999 is shown as UNLIMITED instead of a count.
-        if (chessSet.MaxEnergy == 99999)
+        // An infinite MaxEnergy is shown as UNLIMITED instead of a count.
+        if (chessSet.MaxEnergy == kChessSet.kInfiniteEnergy)
         {
             marketItem.currentCharging.text = "UNLIMITED";
         }

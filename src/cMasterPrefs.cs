@@ -192,7 +192,7 @@ public class cMasterPrefs : Singleton<cMasterPrefs>
 		{
 			if (_currentChessSetID == kMasterPrefs.INT_NOT_INITILIZED)
 			{
-				_currentChessSetID = playerPrefs.GetInt(kMasterPrefs.KEY_CURRENT_CHESS_SET_ID, 1);
+				_currentChessSetID = playerPrefs.GetInt(kMasterPrefs.KEY_CURRENT_CHESS_SET_ID, kMasterPrefs.DEFAULT_CHESS_SET_ID);
 			}
 
 			return _currentChessSetID;
@@ -272,7 +272,7 @@ public class cMasterPrefs : Singleton<cMasterPrefs>
 		{
 			if (_playerXP == kMasterPrefs.INT_NOT_INITILIZED)
 			{
-				_playerXP = playerPrefs.GetInt(kMasterPrefs.KEY_PLAYER_XP, 0);
+				_playerXP = playerPrefs.GetInt(kMasterPrefs.KEY_PLAYER_XP, kMasterPrefs.DEFAULT_VALUE_ZERO);
 			}
 
 			return _playerXP;
@@ -314,7 +314,7 @@ public class cMasterPrefs : Singleton<cMasterPrefs>
 		{
 			if (_playerLevel == kMasterPrefs.INT_NOT_INITILIZED)
 			{
-				_playerLevel = playerPrefs.GetInt(kMasterPrefs.KEY_PLAYER_LEVEL, 1);
+				_playerLevel = playerPrefs.GetInt(kMasterPrefs.KEY_PLAYER_LEVEL, kMasterPrefs.DEFAULT_VALUE_ONE);
 			}
 
 			return _playerLevel;
@@ -375,7 +375,7 @@ public class cMasterPrefs : Singleton<cMasterPrefs>
 		{
 			if (_gamesWon == kMasterPrefs.INT_NOT_INITILIZED)
 			{
-				_gamesWon = playerPrefs.GetInt(kMasterPrefs.KEY_GAMES_WON, 0);
+				_gamesWon = playerPrefs.GetInt(kMasterPrefs.KEY_GAMES_WON, kMasterPrefs.DEFAULT_VALUE_ZERO);
 			}
 
 			return _gamesWon;
@@ -394,7 +394,7 @@ public class cMasterPrefs : Singleton<cMasterPrefs>
 		{
 			if (_gamesLost == kMasterPrefs.INT_NOT_INITILIZED)
 			{
-				_gamesLost = playerPrefs.GetInt(kMasterPrefs.KEY_GAMES_LOST, 0);
+				_gamesLost = playerPrefs.GetInt(kMasterPrefs.KEY_GAMES_LOST, kMasterPrefs.DEFAULT_VALUE_ZERO);
 			}
 
 			return _gamesLost;
@@ -414,7 +414,7 @@ public class cMasterPrefs : Singleton<cMasterPrefs>
 		{
 			if (_totalWinningCoins == kMasterPrefs.INT_NOT_INITILIZED)
 			{
-				_totalWinningCoins = playerPrefs.GetInt(kMasterPrefs.KEY_TOTAL_WINNING_COINS, 0);
+				_totalWinningCoins = playerPrefs.GetInt(kMasterPrefs.KEY_TOTAL_WINNING_COINS, kMasterPrefs.DEFAULT_VALUE_ZERO);
 			}
 
 			return _totalWinningCoins;
@@ -435,7 +435,7 @@ public class cMasterPrefs : Singleton<cMasterPrefs>
 		{
 			if (_championshipsWon == kMasterPrefs.INT_NOT_INITILIZED)
 			{
-				_championshipsWon = playerPrefs.GetInt(kMasterPrefs.KEY_CHAMPIONSHIPS_WON, 0);
+				_championshipsWon = playerPrefs.GetInt(kMasterPrefs.KEY_CHAMPIONSHIPS_WON, kMasterPrefs.DEFAULT_VALUE_ZERO);
 			}
 
 			return _championshipsWon;
@@ -458,7 +458,7 @@ public class cMasterPrefs : Singleton<cMasterPrefs>
 		{
 			if (_tournamentsWon == kMasterPrefs.INT_NOT_INITILIZED)
 			{
-				_tournamentsWon = playerPrefs.GetInt(kMasterPrefs.KEY_TOURNAMENTS_WON, 0);
+				_tournamentsWon = playerPrefs.GetInt(kMasterPrefs.KEY_TOURNAMENTS_WON, kMasterPrefs.DEFAULT_VALUE_ZERO);
 			}
 
 			return _tournamentsWon;
@@ -480,7 +480,7 @@ public class cMasterPrefs : Singleton<cMasterPrefs>
 		{
 			if (_winningStreak == kMasterPrefs.INT_NOT_INITILIZED)
 			{
-				_winningStreak = playerPrefs.GetInt(kMasterPrefs.KEY_WINNING_STREAK, 0);
+				_winningStreak = playerPrefs.GetInt(kMasterPrefs.KEY_WINNING_STREAK, kMasterPrefs.DEFAULT_VALUE_ZERO);
 			}
 
 			return _winningStreak;
@@ -519,7 +519,7 @@ public class cMasterPrefs : Singleton<cMasterPrefs>
 	public int CheckMateWins{
 		get{
 			if(_checkmateWins == kMasterPrefs.INT_NOT_INITILIZED){
-				_checkmateWins = playerPrefs.GetInt(kMasterPrefs.KEY_CHECK_MATE_WINS, 0);
+				_checkmateWins = playerPrefs.GetInt(kMasterPrefs.KEY_CHECK_MATE_WINS, kMasterPrefs.DEFAULT_VALUE_ZERO);
 			}
 			return _checkmateWins;
 		}
@@ -756,7 +756,7 @@ public class cMasterPrefs : Singleton<cMasterPrefs>
 			// Adds the economy's own object, not a copy, so edits to the inventory entry also
 			// affect that list.
 			_chessSetsInventory.Add(cEconomyReader.Instance.ChessSetsList[0]);
-			CurrentChessSetID = 1;
+			CurrentChessSetID = kMasterPrefs.DEFAULT_CHESS_SET_ID;
 			SaveChessSets();
 		}
 	}

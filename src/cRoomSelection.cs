@@ -90,7 +90,7 @@ private CallBackDelegate CallBack;
 				OpenMenuOnAnimationComplete(Singleton<cGame>.Instance.LoadMatchMaking);
 				
 			
-				Singleton<cAnalytics>.Instance.LogEvent("GameStart:RoomNumber:",selectedRoomId.ToString());
+				Singleton<cAnalytics>.Instance.LogEvent(kAnalytics.kGameStartWithRoomNumber,selectedRoomId.ToString());
 				
 				
 			}

@@ -7,7 +7,7 @@ public class eMainHud : MonoBehaviour
 {
     public void CoinsButtonClicked()
     {
-        cAnalytics.Instance.LogEvent("CoinsMarketOpen:Sender:", "HUD");
+        cAnalytics.Instance.LogEvent(kAnalytics.kCoinsMarketOpenWithSender, kAnalytics.kHud);
         cGameAudio.Instance.PlaySFX(kAudio.SFX.BackButtonSfx);
         cMainHud.Instance.CoinsMarketPressed();
     }
@@ -16,6 +16,6 @@ public class eMainHud : MonoBehaviour
     {
         cGameAudio.Instance.PlaySFX(kAudio.SFX.BackButtonSfx);
         cMainHud.Instance.GemsMarketPressed();
-        cAnalytics.Instance.LogEvent("GemsMarketOpen:Sender:", "HUD");
+        cAnalytics.Instance.LogEvent(kAnalytics.kGemsMarketOpenWithSender, kAnalytics.kHud);
     }
 }

@@ -51,7 +51,7 @@ public class eRoomSelection : MonoBehaviour {
 	{
 		Singleton<cGameAudio>.Instance.PlaySFX(kAudio.SFX.BackButtonSfx);
 		Singleton<cGame>.Instance.gameState = GameState.MainMarket;
-		Singleton<cAnalytics>.Instance.LogEvent("MarketOpen", string.Empty);
+		Singleton<cAnalytics>.Instance.LogEvent(kAnalytics.kMarketOpen, string.Empty);
 		// The main market opens only after the exit animation has closed this screen.
 		Singleton<cRoomSelection>.Instance.OpenMenuOnAnimationComplete(Singleton<cMainMarket>.Instance.Open);
 	}

@@ -3,8 +3,7 @@ using UnityEngine;
 public class kChessSet
 {
     /// <summary>
-    /// A const is copied into each referencing assembly at compile time, so changing it means
-    /// rebuilding those assemblies.
+    /// Energy of a set that never runs down; the market shows it as UNLIMITED.
     /// </summary>
     public const int kInfiniteEnergy = 99999;
 }

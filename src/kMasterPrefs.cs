@@ -92,8 +92,7 @@ public class kMasterPrefs
 	/// </summary>
 	public const int DEFAULT_VALUE_TROPHIES = 1200;
 	/// <summary>
-	/// ID of the set a new player starts with; cMasterPrefs also writes a literal 1 when seeding
-	/// the inventory.
+	/// ID of the set a new player starts with.
 	/// </summary>
 	public const int DEFAULT_CHESS_SET_ID = 1;
 	public const int DEFAULT_CHESS_SET_INDEX = 0;
