@@ -17,7 +17,7 @@ public class Gradiant : BaseMeshEffect
             return;
         }
 
-        List<UIVertex> stream = new List<UIVertex>(); ;
+        List<UIVertex> stream = new List<UIVertex>();
         vertexHelper.GetUIVertexStream(stream);
         if (stream == null || stream.Count < 1)
         {

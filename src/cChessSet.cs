@@ -21,7 +21,7 @@ public class cChessSet : Singleton<cChessSet>
 	/// Overwritten from master prefs in SetCurrentChessSet, so this default only lasts until Open
 	/// runs.
 	/// </summary>
-	private int CurrentChessSetID = (int)ChessSetID.Default;
+	private int currentChessSetID = (int)ChessSetID.Default;
 
 	public void Open(){
 		masterPrefInstance = Singleton<cMasterPrefs>.Instance;
@@ -35,7 +35,7 @@ public class cChessSet : Singleton<cChessSet>
 
     public void SetCurrentChessSet(){
 
-		CurrentChessSetID = masterPrefInstance.CurrentChessSetID;
+		currentChessSetID = masterPrefInstance.CurrentChessSetID;
         currentChessSet = GetCurrentChessSet();
 		
 		// Hint and undo counts are per-match copies; consuming them never writes back to the
@@ -54,7 +54,7 @@ public class cChessSet : Singleton<cChessSet>
 
 		// An ID missing from the inventory falls back to index 0, so the first owned set is
 		// returned instead of failing.
-		int currentSetIndex = GetChessSetIndex(CurrentChessSetID);
+		int currentSetIndex = GetChessSetIndex(currentChessSetID);
 		
 		return masterPrefInstance.ChessInventory[currentSetIndex];
 	}
@@ -121,7 +121,7 @@ public class cChessSet : Singleton<cChessSet>
 			currentChessSet.Energy--;
 			// The slot is looked up again, since a lookup of another set (a recharge, say) moves
 			// currentChessSetIndex.
-			masterPrefInstance.UpdateChessSet(currentChessSet,GetChessSetIndex(CurrentChessSetID));
+			masterPrefInstance.UpdateChessSet(currentChessSet,GetChessSetIndex(currentChessSetID));
 		}
 	}
 
@@ -222,7 +222,6 @@ public class cChessSet : Singleton<cChessSet>
 	public int GetStandardUnlockedChessSetIndex(int level){
 		List<mChessSet> standardList = Singleton<cMarket>.Instance.standardSetList;
 		int index = 0;
-		index = 0;
 		for(; index < standardList.Count ; index++){
 			if(standardList[index].UnlockedLevel > level){
 				break;

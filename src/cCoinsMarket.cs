@@ -1,13 +1,13 @@
 using UnityEngine;
 
 /// <summary>
-/// Controller for the coin shop, the twin of cGemsMarket; callback marks a close that leads to the
-/// gem shop, not back to the previous screen.
+/// Controller for the coin shop, the twin of cGemsMarket; switchingMarket marks a close that leads
+/// to the gem shop, not back to the previous screen.
 /// </summary>
 public class cCoinsMarket  : Singleton<cCoinsMarket>
 {
   cCoinsMarketView coinsMarketView;
-  bool callback;
+  bool switchingMarket;
 
 
   public void Open()
@@ -26,7 +26,7 @@ public class cCoinsMarket  : Singleton<cCoinsMarket>
   {
     // The flag is set before Close so the exit callback skips OpenPreviousScreen while the gem
     // shop opens.
-    callback = true;
+    switchingMarket = true;
     cGemsMarket.Instance.Open();
     Close();
   }
@@ -38,12 +38,12 @@ public class cCoinsMarket  : Singleton<cCoinsMarket>
 
   public void ExitAnimationCompelete()
   {
-    if(!callback)
+    if(!switchingMarket)
     {
       cViewStack.Instance.OpenPreviousScreen();
     }
     // Cleared after every exit, so a later plain close goes back again.
-    callback = false;
+    switchingMarket = false;
   }
 
   public void BuyCoins(int id)

@@ -1,13 +1,13 @@
 using UnityEngine;
 
 /// <summary>
-/// Controller for the gem shop; callback marks a close that leads to another shop, not back to the
-/// previous screen.
+/// Controller for the gem shop; switchingMarket marks a close that leads to another shop, not back
+/// to the previous screen.
 /// </summary>
 public class cGemsMarket  : Singleton<cGemsMarket>
 {
   cGemsMarketView gemMarketView;
-  bool callback;
+  bool switchingMarket;
 
 
   public void Open()
@@ -26,7 +26,7 @@ public class cGemsMarket  : Singleton<cGemsMarket>
   {
     // The flag is set before Close so the exit callback skips OpenPreviousScreen while the coin
     // shop opens.
-    callback = true;
+    switchingMarket = true;
     cCoinsMarket.Instance.Open();
     Close();
   }
@@ -38,12 +38,12 @@ public class cGemsMarket  : Singleton<cGemsMarket>
 
   public void ExitAnimationCompelete()
   {
-    if(!callback)
+    if(!switchingMarket)
     {
       cViewStack.Instance.OpenPreviousScreen();
     }
     // Cleared after every exit, so a later plain close goes back again.
-    callback = false;
+    switchingMarket = false;
   }
 
   public void BuyGems(int id)

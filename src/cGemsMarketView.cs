@@ -81,30 +81,30 @@ public class cGemsMarketView : MonoBehaviour
 
     for(int i = 0 ; i < gemsList.Count; i++)
     {
-      rGemMarketItem coinsItem = gemItems[i];
+      rGemMarketItem gemItem = gemItems[i];
       mInapp inappItem = gemsList[i];
 
-      coinsItem.id = inappItem.ID;
-      coinsItem.title.text = inappItem.Title;
+      gemItem.id = inappItem.ID;
+      gemItem.title.text = inappItem.Title;
 
-      coinsItem.bgGemIcon.sprite = gemsMarketRefs.gemsIcon[i];
-      coinsItem.bgGemIcon.SetNativeSize();
+      gemItem.bgGemIcon.sprite = gemsMarketRefs.gemsIcon[i];
+      gemItem.bgGemIcon.SetNativeSize();
 
-      coinsItem.Amount.text =inappItem.Amount.ToString();
+      gemItem.Amount.text =inappItem.Amount.ToString();
 
       if(inappItem.BannerType == IAPBannerType.None)
       {
-        coinsItem.saleImage.gameObject.SetActive(false);
+        gemItem.saleImage.gameObject.SetActive(false);
       }
       else
       {
         // Banner enum values count from 1 after None, so value 1 uses saleBanners[0].
         int id = (int)(inappItem.BannerType);
 
-        coinsItem.saleImage.sprite = gemsMarketRefs.saleBanners[id - 1];
-        coinsItem.saleImage.SetNativeSize();
+        gemItem.saleImage.sprite = gemsMarketRefs.saleBanners[id - 1];
+        gemItem.saleImage.SetNativeSize();
       }
-      coinsItem.price.text = cInappHelper.Instance.GetLocalisedItemPrice(inappItem.BundleName);
+      gemItem.price.text = cInappHelper.Instance.GetLocalisedItemPrice(inappItem.BundleName);
     }
   }
 

@@ -3,7 +3,7 @@ using UnityEngine;
 
 public class cHud : Singleton<cHud>
 {
-    int kPlayerMoveTime = 5;
+    int maxPlayerMoveTime = 5;
     int kOpponentMoveTime = 5;
 
     float kCoroutineTimeInterval = 0.05f;
@@ -197,8 +197,8 @@ public class cHud : Singleton<cHud>
         mRoom room = cRoomSelection.Instance.GetSelectedRoom();
         playerGameTime = room.BaseTime;
 
-        kPlayerMoveTime = cChessSet.Instance.GetBaseMoveTime() + cChessSet.Instance.GetExtraMoveTime();
-        playerMoveTime = kPlayerMoveTime;
+        maxPlayerMoveTime = cChessSet.Instance.GetBaseMoveTime() + cChessSet.Instance.GetExtraMoveTime();
+        playerMoveTime = maxPlayerMoveTime;
     }
 
     void SetOpponentTimes()
@@ -309,7 +309,7 @@ public class cHud : Singleton<cHud>
                     else
                     {
                         playerMoveTime -= kCoroutineTimeInterval;
-                        SetPlayerMoveTime(FillAmount(playerMoveTime, kPlayerMoveTime));
+                        SetPlayerMoveTime(FillAmount(playerMoveTime, maxPlayerMoveTime));
                         SetPlayerExtraMoveTime((int)playerMoveTime, playerMoveTime <= 0);
                     }
                 }
@@ -317,10 +317,10 @@ public class cHud : Singleton<cHud>
                 {
                     // Mirror of the opponent refill above: the player's move allowance is restored
                     // to full while the opponent is moving.
-                    if (playerMoveTime < kPlayerMoveTime)
+                    if (playerMoveTime < maxPlayerMoveTime)
                     {
-                        playerMoveTime = kPlayerMoveTime;
-                        SetPlayerMoveTime(FillAmount(playerMoveTime, kPlayerMoveTime));
+                        playerMoveTime = maxPlayerMoveTime;
+                        SetPlayerMoveTime(FillAmount(playerMoveTime, maxPlayerMoveTime));
                         SetPlayerExtraMoveTime((int)playerMoveTime, true);
                     }
 

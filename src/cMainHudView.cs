@@ -83,11 +83,11 @@ public class cMainHudView
         Sequence seq = DOTween.Sequence();
         // The object is deactivated only after the slide finishes, so the hide animation stays
         // visible.
-        seq.Append(mainHudRefs.header.DOLocalMoveY(100, 0.3f).SetEase(Ease.OutBack)).AppendCallback(hideMainHud).SetId(mainHud);
+        seq.Append(mainHudRefs.header.DOLocalMoveY(100, 0.3f).SetEase(Ease.OutBack)).AppendCallback(HideMainHud).SetId(mainHud);
         seq.Play();
     }
 
-    private void hideMainHud()
+    private void HideMainHud()
     {
         mainHud.SetActive(false);
     }
@@ -105,9 +105,9 @@ public class cMainHudView
         reward.transform.parent = GameObject.Find("MediumLayer").transform;
         reward.transform.localPosition = Vector3.zero;
         reward.transform.localScale = Vector3.one;
-        rReward rRewardRef = reward.GetComponent<rReward>();
-        rRewardRef.prizeValue.text = rewardValue.ToString();
-        rRewardRef.rewardText.text = rewardText;
+        rReward rewardRefs = reward.GetComponent<rReward>();
+        rewardRefs.prizeValue.text = rewardValue.ToString();
+        rewardRefs.rewardText.text = rewardText;
         // Set to zero after setup so the DOScale tween below grows it from nothing.
         reward.transform.localScale = Vector3.zero;
         Sequence seq = DOTween.Sequence();
@@ -126,44 +126,44 @@ public class cMainHudView
         float additionForAnimate = 1;
         if (isCoinsReward)
         {
-            rRewardRef.coinsStackImage.SetActive(true);
-            rRewardRef.gemsStackImage.SetActive(false);
+            rewardRefs.coinsStackImage.SetActive(true);
+            rewardRefs.gemsStackImage.SetActive(false);
             if (doPlayAnimation)
             {
-                for (int i = 0; i < rRewardRef.coins.Length; i++)
+                for (int i = 0; i < rewardRefs.coins.Length; i++)
                 {
                     additionForAnimate += 0.07f; 
                     if (moveToHudNotAvatar)
                     {
-                        seq.Insert(additionForAnimate, rRewardRef.coins[i].DOLocalMove(rRewardRef.coinsPrizeMoveDestination.localPosition, 0.4f).SetEase(Ease.InCubic));
+                        seq.Insert(additionForAnimate, rewardRefs.coins[i].DOLocalMove(rewardRefs.coinsPrizeMoveDestination.localPosition, 0.4f).SetEase(Ease.InCubic));
                     }
                     else
                     {
-                        seq.Insert(additionForAnimate, rRewardRef.coins[i].DOLocalMove(rRewardRef.coinsPrizeMoveToAvatar.localPosition, 0.4f).SetEase(Ease.InBack));
+                        seq.Insert(additionForAnimate, rewardRefs.coins[i].DOLocalMove(rewardRefs.coinsPrizeMoveToAvatar.localPosition, 0.4f).SetEase(Ease.InBack));
                     }
-                    seq.Insert(additionForAnimate + 0.3f, rRewardRef.coins[i].GetComponent<Image>().DOFade(0, 0.1f).SetEase(Ease.InExpo));
+                    seq.Insert(additionForAnimate + 0.3f, rewardRefs.coins[i].GetComponent<Image>().DOFade(0, 0.1f).SetEase(Ease.InExpo));
                 }
             }
             
         }
         else
         {
-            rRewardRef.coinsStackImage.SetActive(false);
-            rRewardRef.gemsStackImage.SetActive(true);
+            rewardRefs.coinsStackImage.SetActive(false);
+            rewardRefs.gemsStackImage.SetActive(true);
             if (doPlayAnimation)
             {
-                for (int i = 0; i < rRewardRef.gems.Length; i++)
+                for (int i = 0; i < rewardRefs.gems.Length; i++)
                 {
                     additionForAnimate += 0.07f;
                     if (moveToHudNotAvatar)
                     {
-                        seq.Insert(additionForAnimate, rRewardRef.gems[i].DOLocalMove(rRewardRef.gemsPrizeMoveDestination.localPosition, 0.4f).SetEase(Ease.InCubic));
+                        seq.Insert(additionForAnimate, rewardRefs.gems[i].DOLocalMove(rewardRefs.gemsPrizeMoveDestination.localPosition, 0.4f).SetEase(Ease.InCubic));
                     } 
                     else
                     {
-                        seq.Insert(additionForAnimate, rRewardRef.gems[i].DOLocalMove(rRewardRef.gemsPrizeMoveToAvatar.localPosition, 0.4f).SetEase(Ease.InBack));
+                        seq.Insert(additionForAnimate, rewardRefs.gems[i].DOLocalMove(rewardRefs.gemsPrizeMoveToAvatar.localPosition, 0.4f).SetEase(Ease.InBack));
                     }
-                    seq.Insert(additionForAnimate + 0.3f, rRewardRef.gems[i].GetComponent<Image>().DOFade(0, 0.1f).SetEase(Ease.InExpo));
+                    seq.Insert(additionForAnimate + 0.3f, rewardRefs.gems[i].GetComponent<Image>().DOFade(0, 0.1f).SetEase(Ease.InExpo));
                 }
             }
             

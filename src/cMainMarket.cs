@@ -12,7 +12,7 @@ public class cMainMarket : Singleton<cMainMarket>
   /// <summary>
   /// When this is null at exit, the hub returns to the previous screen instead.
   /// </summary>
-  cMainMarket.CallBackDelegate CallBack;
+  CallBackDelegate CallBack;
   //------------------Functions-----------------//
 
   public void Open()
@@ -32,7 +32,7 @@ public class cMainMarket : Singleton<cMainMarket>
     // The chess-set shop opens only after the hub has fully animated out, through
     // ExitAnimationCompleted.
     cGame.Instance.gameState = GameState.SetsMarket;
-    CallBack = new cMainMarket.CallBackDelegate(OpenChessMarket);
+    CallBack = OpenChessMarket;
     Close();
   }
 
@@ -47,7 +47,7 @@ public class cMainMarket : Singleton<cMainMarket>
     cGame.Instance.gameState = GameState.Chat;
     cAnalytics.Instance.LogEvent(kAnalytics.kSubMarketOpenWithType,kAnalytics.kChat);
     // The delegate binds cChat.Instance now, at click time, not when the exit finishes.
-    CallBack = new cMainMarket.CallBackDelegate(cChat.Instance.Open);
+    CallBack = cChat.Instance.Open;
     Close();
   }
 
@@ -64,7 +64,7 @@ public class cMainMarket : Singleton<cMainMarket>
     cGame.Instance.gameState = GameState.GemsMarket;
     cAnalytics.Instance.LogEvent(kAnalytics.kSubMarketOpenWithType,kAnalytics.kGems);
     cAnalytics.Instance.LogEvent(kAnalytics.kGemsMarketOpenWithSender,kAnalytics.kMarket);
-    CallBack = new cMainMarket.CallBackDelegate(cGemsMarket.Instance.Open);
+    CallBack = cGemsMarket.Instance.Open;
     Close();
   }
 
@@ -73,7 +73,7 @@ public class cMainMarket : Singleton<cMainMarket>
     cGame.Instance.gameState = GameState.CoinsMarket;
     cAnalytics.Instance.LogEvent(kAnalytics.kSubMarketOpenWithType,kAnalytics.kCoins);
     cAnalytics.Instance.LogEvent(kAnalytics.kCoinsMarketOpenWithSender,kAnalytics.kMarket);
-    CallBack = new cMainMarket.CallBackDelegate(cCoinsMarket.Instance.Open);
+    CallBack = cCoinsMarket.Instance.Open;
     Close();
   }
 

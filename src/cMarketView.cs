@@ -154,24 +154,24 @@ public class cMarketView : MonoBehaviour, ITableViewDataSource
     /// </summary>
     private rMarketItem GetCell(int row)
     {
-        rMarketItem gameObject = null;
+        rMarketItem cell = null;
         if (currentTab == cMarket.Market.Standard)
         {
-            gameObject = (standardCell);
+            cell = standardCell;
         }
         else if (currentTab == cMarket.Market.Premium)
         {
-            gameObject = (premiumCell);
+            cell = premiumCell;
         }
         else if (currentTab == cMarket.Market.Country)
         {
-            gameObject = (countryCell);
+            cell = countryCell;
         }
         else if (currentTab == cMarket.Market.MySets)
         {
-            gameObject = (mySetCell);
+            cell = mySetCell;
         }
-        return gameObject;
+        return cell;
     }
 
     private void LoadSetItemData(int row, rMarketItem cell)

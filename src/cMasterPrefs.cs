@@ -930,22 +930,22 @@ public class cMasterPrefs : Singleton<cMasterPrefs>
 
 	public mStoreRecipt GetPendingPurchase()
 	{
-		// This local hides the field of the same name; the method never updates the cache itself.
-		mStoreRecipt _pendingPurchase = null; 
+		// The method never updates the cache itself.
+		mStoreRecipt pendingPurchase = null; 
 		
 		bool isPendingPurchseAvailable = playerPrefs.GetBool(kMasterPrefs.KEY_PENDING_PURCHASE_AVAILABLE, false);
 
 		if (isPendingPurchseAvailable) 
 		{
-			_pendingPurchase = new mStoreRecipt ();
+			pendingPurchase = new mStoreRecipt ();
 
-			_pendingPurchase.Receipt = playerPrefs.GetString (kMasterPrefs.KEY_RECIPT_IAP, string.Empty);
-			_pendingPurchase.Signature = playerPrefs.GetString (kMasterPrefs.KEY_SIGNATURE_IAP, string.Empty);
-			_pendingPurchase.CurrencyCode = playerPrefs.GetString (kMasterPrefs.KEY_CURRENCY_CODE_IAP, string.Empty);
-			_pendingPurchase.PurchasePrice = (uint)playerPrefs.GetInt (kMasterPrefs.KEY_PURCHASE_PRICE_IAP, 0);
-			_pendingPurchase.ProductID = playerPrefs.GetString (kMasterPrefs.KEY_PRODUCT_ID_IAP, string.Empty);
+			pendingPurchase.Receipt = playerPrefs.GetString (kMasterPrefs.KEY_RECIPT_IAP, string.Empty);
+			pendingPurchase.Signature = playerPrefs.GetString (kMasterPrefs.KEY_SIGNATURE_IAP, string.Empty);
+			pendingPurchase.CurrencyCode = playerPrefs.GetString (kMasterPrefs.KEY_CURRENCY_CODE_IAP, string.Empty);
+			pendingPurchase.PurchasePrice = (uint)playerPrefs.GetInt (kMasterPrefs.KEY_PURCHASE_PRICE_IAP, 0);
+			pendingPurchase.ProductID = playerPrefs.GetString (kMasterPrefs.KEY_PRODUCT_ID_IAP, string.Empty);
 		}
 
-		return _pendingPurchase;
+		return pendingPurchase;
 	}
 }

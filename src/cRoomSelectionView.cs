@@ -10,7 +10,7 @@ using UnityEngine.UI;
 /// </summary>
 public class cRoomSelectionView
 {	
-	private rRoomSelection refRoomSelctionRefs;
+	private rRoomSelection roomSelectionRefs;
 	private bool isDragging = false;
 	float[] distance;
 	float[] distanceFromLeft;
@@ -50,11 +50,11 @@ public class cRoomSelectionView
 		Singleton<cLevelProgression>.Instance.CheckForLevelUp();
 		
 		// QuitConfirmation is passed as this view's back handler.
-		GameObject roomSelectionVeiw = Singleton<cViewStack>.Instance.CreateView("RoomSelection",this.QuitConfirmation,ViewScreenType.FullScreenMenu, Layer.Medium, false);
+		GameObject roomSelectionView = Singleton<cViewStack>.Instance.CreateView("RoomSelection",this.QuitConfirmation,ViewScreenType.FullScreenMenu, Layer.Medium, false);
 		
-		refRoomSelctionRefs = roomSelectionVeiw.GetComponent<rRoomSelection>() as rRoomSelection;
+		roomSelectionRefs = roomSelectionView.GetComponent<rRoomSelection>();
 		
-		roomItemLength = refRoomSelctionRefs.roomGameObjects.Length;
+		roomItemLength = roomSelectionRefs.roomGameObjects.Length;
 
 		distance = new float[roomItemLength];		// Will hold distance of each room item from center
 		distanceFromLeft = new float[roomItemLength];		// Will hold distance of each room item from left point
@@ -66,12 +66,12 @@ public class cRoomSelectionView
 		
 		// Spacing and centre offset are measured from items 0 and 1, so at least two items are
 		// required.
-		roomItemDistance = (int)Mathf.Abs(refRoomSelctionRefs.roomGameObjects[1].GetComponent<RectTransform>().anchoredPosition.x - refRoomSelctionRefs.roomGameObjects[0].GetComponent<RectTransform>().anchoredPosition.x);
-		distanceFromCenter = (int)Mathf.Abs(refRoomSelctionRefs.center.transform.position.x - refRoomSelctionRefs.roomGameObjects[1].transform.position.x);
+		roomItemDistance = (int)Mathf.Abs(roomSelectionRefs.roomGameObjects[1].GetComponent<RectTransform>().anchoredPosition.x - roomSelectionRefs.roomGameObjects[0].GetComponent<RectTransform>().anchoredPosition.x);
+		distanceFromCenter = (int)Mathf.Abs(roomSelectionRefs.center.transform.position.x - roomSelectionRefs.roomGameObjects[1].transform.position.x);
 		
 		// Panel x is always index times minus the spacing, e.g. index 2 with spacing 400 gives
 		// -800.
-		refRoomSelctionRefs.panel.anchoredPosition = new Vector2(selectedIndex * -roomItemDistance, refRoomSelctionRefs.panel.anchoredPosition.y);
+		roomSelectionRefs.panel.anchoredPosition = new Vector2(selectedIndex * -roomItemDistance, roomSelectionRefs.panel.anchoredPosition.y);
 
 		
 		
@@ -83,15 +83,15 @@ public class cRoomSelectionView
 		
 		// The start positions are read before the enter tween moves the elements; the exit tween
 		// returns them here.
-		roomsDefaultPosY = refRoomSelctionRefs.rooms.transform.localPosition.y;
-		playerDefaultPosX = refRoomSelctionRefs.Player.transform.localPosition.x;
-		videoDefaultPosX = refRoomSelctionRefs.video.transform.localPosition.x;
+		roomsDefaultPosY = roomSelectionRefs.rooms.transform.localPosition.y;
+		playerDefaultPosX = roomSelectionRefs.Player.transform.localPosition.x;
+		videoDefaultPosX = roomSelectionRefs.video.transform.localPosition.x;
 		
-		bottomElementsDefaultPosY = refRoomSelctionRefs.bottonElements.transform.localPosition.y;
-		marketDefaultPosX = refRoomSelctionRefs.market.transform.localPosition.x;
+		bottomElementsDefaultPosY = roomSelectionRefs.bottonElements.transform.localPosition.y;
+		marketDefaultPosX = roomSelectionRefs.market.transform.localPosition.x;
 
 
-		refRoomSelctionRefs.feedbackText.text = "Feedback";
+		roomSelectionRefs.feedbackText.text = "Feedback";
 		SetAdsObject();
 		PlayInitialAnimations();
 		
@@ -105,22 +105,22 @@ public class cRoomSelectionView
 	{
 		if(Singleton<cAds>.Instance.IsAdsAvailable())
 		{
-			refRoomSelctionRefs.adsAvailableObject.SetActive(true);
-			refRoomSelctionRefs.adsNotAvailableObject.SetActive(false);
+			roomSelectionRefs.adsAvailableObject.SetActive(true);
+			roomSelectionRefs.adsNotAvailableObject.SetActive(false);
 		}
 		else
 		{
-			refRoomSelctionRefs.adsAvailableObject.SetActive(false);
-			refRoomSelctionRefs.adsNotAvailableObject.SetActive(true);
+			roomSelectionRefs.adsAvailableObject.SetActive(false);
+			roomSelectionRefs.adsNotAvailableObject.SetActive(true);
 	
 		}
 	}
 	
 	public void SetFacebookData()
 	{
-	    refRoomSelctionRefs.facebookObject.SetActive(!Singleton<cMasterPrefs>.Instance.IsFacebookRewardGiven);
-	    refRoomSelctionRefs.rewardText.text = "Reward";
-		refRoomSelctionRefs.rewardAmountText.text = Singleton<cEconomyReader>.Instance.FacebookLoginReward.ToString();
+	    roomSelectionRefs.facebookObject.SetActive(!Singleton<cMasterPrefs>.Instance.IsFacebookRewardGiven);
+	    roomSelectionRefs.rewardText.text = "Reward";
+		roomSelectionRefs.rewardAmountText.text = Singleton<cEconomyReader>.Instance.FacebookLoginReward.ToString();
 	}
 	
 	public void PlayInitialAnimations()
@@ -128,11 +128,11 @@ public class cRoomSelectionView
 		Sequence mySequence = DOTween.Sequence();
 		mySequence.
 		AppendInterval(0.2f).
-		Append(refRoomSelctionRefs.rooms.DOLocalMoveY(-58, 0.3f).SetEase(Ease.OutBack)).
-		Append(refRoomSelctionRefs.Player.DOLocalMoveX(0, 0.2f).SetEase(Ease.OutBack)).
-		Join(refRoomSelctionRefs.video.DOLocalMoveX(0, 0.2f).SetEase(Ease.OutBack)).
-		Join(refRoomSelctionRefs.bottonElements.DOLocalMoveY(0, 0.2f).SetEase(Ease.OutBack)).
-		Join(refRoomSelctionRefs.market.DOLocalMoveX(0, 0.2f).SetEase(Ease.OutBack));
+		Append(roomSelectionRefs.rooms.DOLocalMoveY(-58, 0.3f).SetEase(Ease.OutBack)).
+		Append(roomSelectionRefs.Player.DOLocalMoveX(0, 0.2f).SetEase(Ease.OutBack)).
+		Join(roomSelectionRefs.video.DOLocalMoveX(0, 0.2f).SetEase(Ease.OutBack)).
+		Join(roomSelectionRefs.bottonElements.DOLocalMoveY(0, 0.2f).SetEase(Ease.OutBack)).
+		Join(roomSelectionRefs.market.DOLocalMoveX(0, 0.2f).SetEase(Ease.OutBack));
 		
 		mySequence.Play();
 	}
@@ -141,19 +141,19 @@ public class cRoomSelectionView
 	{
 		// Set player name and details
 		mPlayer player = Singleton<cPlayer>.Instance.player;
-		refRoomSelctionRefs.playerName.text = player.Name;
-		refRoomSelctionRefs.level.text =player.Level.ToString();
-		refRoomSelctionRefs.rank.text = player.Rank;
-		refRoomSelctionRefs.levelSlider.minValue = 0;
-		refRoomSelctionRefs.levelSlider.maxValue = Singleton<cLevelProgression>.Instance.XPForLevel();
+		roomSelectionRefs.playerName.text = player.Name;
+		roomSelectionRefs.level.text =player.Level.ToString();
+		roomSelectionRefs.rank.text = player.Rank;
+		roomSelectionRefs.levelSlider.minValue = 0;
+		roomSelectionRefs.levelSlider.maxValue = Singleton<cLevelProgression>.Instance.XPForLevel();
 		// The bar shows XP gained in the current level: the XP for the level minus the XP still
 		// needed.
-		refRoomSelctionRefs.levelSlider.value =  Singleton<cLevelProgression>.Instance.XPForLevel() - Singleton<cLevelProgression>.Instance.XPRequiredForNextLevel();
+		roomSelectionRefs.levelSlider.value =  Singleton<cLevelProgression>.Instance.XPForLevel() - Singleton<cLevelProgression>.Instance.XPRequiredForNextLevel();
 		
 		// Set texture of image
 		if(player.Picture != null)
 		{
-			refRoomSelctionRefs.playerPicture.texture = player.Picture;
+			roomSelectionRefs.playerPicture.texture = player.Picture;
 		}
 	}
 	
@@ -164,7 +164,7 @@ public class cRoomSelectionView
 		
 		// Carousel items map to economy rooms by position, so the room list must have at least as
 		// many entries as roomList.
-		foreach(rRoomInfo roomInfo in refRoomSelctionRefs.roomList)
+		foreach(rRoomInfo roomInfo in roomSelectionRefs.roomList)
 		{
 			mRoom room = Singleton<cEconomyReader>.Instance.RoomList[i];
 			
@@ -246,10 +246,10 @@ public class cRoomSelectionView
 	{	
 		for(int i = 0; i < roomItemLength; i++)
 		{
-			Transform itemTransform = refRoomSelctionRefs.roomGameObjects[i].transform;
-			distance[i] = Mathf.Abs(refRoomSelctionRefs.center.transform.position.x -  itemTransform.position.x);
-			distanceFromLeft[i] = Mathf.Abs(refRoomSelctionRefs.left.transform.position.x -  itemTransform.position.x);
-			distanceFromRight[i] = Mathf.Abs(refRoomSelctionRefs.right.transform.position.x  - itemTransform.position.x);
+			Transform itemTransform = roomSelectionRefs.roomGameObjects[i].transform;
+			distance[i] = Mathf.Abs(roomSelectionRefs.center.transform.position.x -  itemTransform.position.x);
+			distanceFromLeft[i] = Mathf.Abs(roomSelectionRefs.left.transform.position.x -  itemTransform.position.x);
+			distanceFromRight[i] = Mathf.Abs(roomSelectionRefs.right.transform.position.x  - itemTransform.position.x);
 			
 			if(i <= selectedIndex + 1 && i >= selectedIndex - 1)
 			{
@@ -273,7 +273,7 @@ public class cRoomSelectionView
 		// While scrolling right, the item nearest the left point is chosen; while scrolling left,
 		// the one nearest the right point; at rest, the one nearest the centre. On a tie the last
 		// index wins.
-		if(refRoomSelctionRefs.scrollRect.velocity.x > 0)
+		if(roomSelectionRefs.scrollRect.velocity.x > 0)
 		{
 			for(int i = 0; i < roomItemLength; i++)
 			{
@@ -283,7 +283,7 @@ public class cRoomSelectionView
 				}
 			}
 		}
-		else if(refRoomSelctionRefs.scrollRect.velocity.x < 0)
+		else if(roomSelectionRefs.scrollRect.velocity.x < 0)
 		{
 			for(int i = 0; i < roomItemLength; i++)
 			{
@@ -329,9 +329,9 @@ public class cRoomSelectionView
 	{
 		// Frame-rate based easing: each frame covers deltaTime times speedFactor of the gap, e.g.
 		// 0.016 times 6 is about 10%.
-		float newPosX = Mathf.Lerp(refRoomSelctionRefs.panel.anchoredPosition.x, position, Time.deltaTime * speedFactor);
-		Vector3 newPos = new Vector2(newPosX, refRoomSelctionRefs.panel.anchoredPosition.y);
-		refRoomSelctionRefs.panel.anchoredPosition = newPos;
+		float newPosX = Mathf.Lerp(roomSelectionRefs.panel.anchoredPosition.x, position, Time.deltaTime * speedFactor);
+		Vector3 newPos = new Vector2(newPosX, roomSelectionRefs.panel.anchoredPosition.y);
+		roomSelectionRefs.panel.anchoredPosition = newPos;
 	}
 	
 	/// <summary>
@@ -372,7 +372,7 @@ public class cRoomSelectionView
 	{
 		// Stops within 10 units of the target, since the lerp nears the target without a fixed
 		// end.
-		while(refRoomSelctionRefs.panel.anchoredPosition.x > position + 10 || refRoomSelctionRefs.panel.anchoredPosition.x < position - 10)
+		while(roomSelectionRefs.panel.anchoredPosition.x > position + 10 || roomSelectionRefs.panel.anchoredPosition.x < position - 10)
 		{
 			yield return new WaitForSeconds(0.01f);
 			LerpToNextItem(position,10.0f);
@@ -399,10 +399,10 @@ public class cRoomSelectionView
                 // Only the centred, unlocked room is clickable, so a tap cannot select a partly
                 // visible neighbour.
                 if(i == selectedIndex && isRoomUnLocked(room.UnlockedLevel))
-                {   refRoomSelctionRefs.roomList[i].roomButton.interactable = true;}
+                {   roomSelectionRefs.roomList[i].roomButton.interactable = true;}
                 else
                 {
-                    refRoomSelctionRefs.roomList[i].roomButton.interactable = false;
+                    roomSelectionRefs.roomList[i].roomButton.interactable = false;
                 }
         }
     }
@@ -424,13 +424,13 @@ public class cRoomSelectionView
 	public void PlayExitAnimation()
 	{
 		// The blocker absorbs input while the screen animates out.
-		refRoomSelctionRefs.blocker.SetActive(true);
+		roomSelectionRefs.blocker.SetActive(true);
 		Sequence mySequence = DOTween.Sequence();
-		mySequence.Append(refRoomSelctionRefs.rooms.DOLocalMoveY(roomsDefaultPosY, 0.17f).SetEase(Ease.InBack)).
-		Append(refRoomSelctionRefs.Player.DOLocalMoveX(playerDefaultPosX, 0.17f).SetEase(Ease.InBack)).
-		Join(refRoomSelctionRefs.video.DOLocalMoveX(videoDefaultPosX, 0.17f).SetEase(Ease.InBack)).
-		Join(refRoomSelctionRefs.bottonElements.DOLocalMoveY(bottomElementsDefaultPosY, 0.17f).SetEase(Ease.InBack)).
-		Join(refRoomSelctionRefs.market.DOLocalMoveX(marketDefaultPosX, 0.17f).SetEase(Ease.InBack)).
+		mySequence.Append(roomSelectionRefs.rooms.DOLocalMoveY(roomsDefaultPosY, 0.17f).SetEase(Ease.InBack)).
+		Append(roomSelectionRefs.Player.DOLocalMoveX(playerDefaultPosX, 0.17f).SetEase(Ease.InBack)).
+		Join(roomSelectionRefs.video.DOLocalMoveX(videoDefaultPosX, 0.17f).SetEase(Ease.InBack)).
+		Join(roomSelectionRefs.bottonElements.DOLocalMoveY(bottomElementsDefaultPosY, 0.17f).SetEase(Ease.InBack)).
+		Join(roomSelectionRefs.market.DOLocalMoveX(marketDefaultPosX, 0.17f).SetEase(Ease.InBack)).
 		AppendInterval(0.1f).
 		AppendCallback(Singleton<cRoomSelection>.Instance.ExitAnimationComplete);
 		
@@ -439,7 +439,7 @@ public class cRoomSelectionView
 
 	public void Close()
 	{	
-		GameObject.Destroy(refRoomSelctionRefs.gameObject);
+		GameObject.Destroy(roomSelectionRefs.gameObject);
 	}
 	
 	public void QuitConfirmation()
@@ -450,27 +450,27 @@ public class cRoomSelectionView
 	public void ShowLeftArrow()
 	{
 		Sequence mySequence = DOTween.Sequence();
-		mySequence.Append(refRoomSelctionRefs.previousButton.transform.DOScale(Vector3.one, 0.2f).SetEase(Ease.OutBack));
+		mySequence.Append(roomSelectionRefs.previousButton.transform.DOScale(Vector3.one, 0.2f).SetEase(Ease.OutBack));
 		
 	}
 	
 	public void HideLeftArrow()
 	{
 		Sequence mySequence = DOTween.Sequence();
-		mySequence.Append(refRoomSelctionRefs.previousButton.transform.DOScale(Vector3.zero, 0.2f).SetEase(Ease.InBack));
+		mySequence.Append(roomSelectionRefs.previousButton.transform.DOScale(Vector3.zero, 0.2f).SetEase(Ease.InBack));
 	}
 		
 	public void ShowRightArrow()
 	{
 		Sequence mySequence = DOTween.Sequence();
 		// The next arrow's shown scale has x of -1, a mirrored copy of the previous arrow.
-		mySequence.Append(refRoomSelctionRefs.nextButton.transform.DOScale(new Vector3(-1f,1f,1f), 0.2f).SetEase(Ease.OutBack));
+		mySequence.Append(roomSelectionRefs.nextButton.transform.DOScale(new Vector3(-1f,1f,1f), 0.2f).SetEase(Ease.OutBack));
 	}
 	
 	public void HideRightArrow()
 	{
 		Sequence mySequence = DOTween.Sequence();
-		mySequence.Append(refRoomSelctionRefs.nextButton.transform.DOScale(Vector3.zero, 0.2f).SetEase(Ease.InBack));
+		mySequence.Append(roomSelectionRefs.nextButton.transform.DOScale(Vector3.zero, 0.2f).SetEase(Ease.InBack));
 		
 	}
 }

@@ -10,7 +10,7 @@ public class cSettingsView
 {
 
 	private rSettings settingsRef;
-	private cMasterPrefs masterPrefsRefs;
+	private cMasterPrefs masterPrefs;
 	public cSettingsView ()
 	{
 	}
@@ -26,7 +26,7 @@ public class cSettingsView
 		settingsRef.parent.localScale = Vector3.zero;
 
 		// Must be set before Initialize, since every Set method reads these preferences.
-		masterPrefsRefs = Singleton<cMasterPrefs>.Instance;
+		masterPrefs = Singleton<cMasterPrefs>.Instance;
 		Initialize (isOpenFromGamePlay);
 
 
@@ -67,7 +67,7 @@ public class cSettingsView
 
 	public void SetMusic ()
 	{
-		if (masterPrefsRefs.Music) {
+		if (masterPrefs.Music) {
 			settingsRef.musicOFF.SetActive (false);
 		} else {
 			settingsRef.musicOFF.SetActive (true);
@@ -78,7 +78,7 @@ public class cSettingsView
 	{
 		// The label and image name the mode the button switches to, not the current one: in 3D it
 		// offers "2D MODE".
-		if (masterPrefsRefs.GameMode3D) {
+		if (masterPrefs.GameMode3D) {
 			settingsRef.toggle2DImage.SetActive (true);
 			settingsRef.toggle3DImage.SetActive (false);
 			settingsRef.toggle2D3DText.text = "2D MODE";
@@ -93,7 +93,7 @@ public class cSettingsView
 
 	public void SetSfx ()
 	{
-		if (masterPrefsRefs.Sfx) {
+		if (masterPrefs.Sfx) {
 			settingsRef.sfxOFF.SetActive (false);
 		} else {
 			settingsRef.sfxOFF.SetActive (true);
@@ -102,7 +102,7 @@ public class cSettingsView
 
 	public void SetVibration ()
 	{
-		if (masterPrefsRefs.Vibration) {
+		if (masterPrefs.Vibration) {
 			settingsRef.vibrationOFF.SetActive (false);
 		} else {
 			settingsRef.vibrationOFF.SetActive (true);
@@ -112,7 +112,7 @@ public class cSettingsView
 	public void SetIgnoreChat ()
 	{
 		// Same pattern as the other rows: the overlay is hidden while IgnoreChat is true.
-		if (masterPrefsRefs.IgnoreChat) {
+		if (masterPrefs.IgnoreChat) {
 			settingsRef.ignoreChatOFF.SetActive (false);
 		} else {
 			settingsRef.ignoreChatOFF.SetActive (true);
@@ -121,7 +121,7 @@ public class cSettingsView
 
 	public void SetNotification ()
 	{
-		if (masterPrefsRefs.Notification) {
+		if (masterPrefs.Notification) {
 			settingsRef.notificationOFF.SetActive (false);
 		} else {
 			settingsRef.notificationOFF.SetActive (true);

@@ -16,7 +16,7 @@ public class cTutorialView : MonoBehaviour
 
     public float playerGameTime = 180;
     public float playerMoveTime = 3;
-    private int kPlayerMoveTime = 3;
+    private int maxPlayerMoveTime = 3;
     public bool isTimerStart = false;
     private bool playerDidMove;
 
@@ -59,16 +59,16 @@ public class cTutorialView : MonoBehaviour
         tutorialRefs = tutorial.GetComponent<rTutorial>();
         tutorialInstance = Singleton<cTutorial>.Instance;
         // Must be read before Localize, since the countdown texts embed this number.
-        kPlayerMoveTime = Singleton<cChessSet>.Instance.GetBaseMoveTime();
+        maxPlayerMoveTime = Singleton<cChessSet>.Instance.GetBaseMoveTime();
         Localize();
     }
 
     public void Localize() {
         howWouldYouLike = "How Would You Prefer To See The Board";
-        // The move time is baked into the text when it is built. If kPlayerMoveTime changes later,
+        // The move time is baked into the text when it is built. If maxPlayerMoveTime changes later,
         // Localize has to run again.
-        threeSecondsToMove = "You Get <color=#00cff1ff>" + kPlayerMoveTime + "</color> Seconds To Make A Move Before Your<Color=#FFE31AFF> Clock</Color> Starts";
-        clockStart = "AFTER " + kPlayerMoveTime + " SECONDS YOUR <Color=#FFE31AFF>CLOCK</Color> STARTS";
+        threeSecondsToMove = "You Get <color=#00cff1ff>" + maxPlayerMoveTime + "</color> Seconds To Make A Move Before Your<Color=#FFE31AFF> Clock</Color> Starts";
+        clockStart = "AFTER " + maxPlayerMoveTime + " SECONDS YOUR <Color=#FFE31AFF>CLOCK</Color> STARTS";
         canYouCheckmate = "Psst, You Have A <color=#00cff1ff>Checkmate Move?</color>";
         undoToTryAgain = "Undo To Try Again";
         letsUseHint = "Stuck? Press The <color=#E252EEFF>Hint</color> Button On the Top";
@@ -218,7 +218,7 @@ public class cTutorialView : MonoBehaviour
 
         // Waits one second longer than the move allowance, so with a base move time of 3 the check
         // happens at 4 seconds. The popup shows only if PlayerDidMove has not been called by then.
-        yield return new WaitForSeconds((kPlayerMoveTime + 1));
+        yield return new WaitForSeconds(maxPlayerMoveTime + 1);
         if (!playerDidMove) {
             tutorialRefs.clockStartsPopup.transform.localScale = Vector3.zero;
             tutorialRefs.clockStartsPopup.gameObject.SetActive(true);
@@ -543,7 +543,7 @@ public class cTutorialView : MonoBehaviour
                 playerMoveTime -= 0.05f;
                 // The ring fills in proportion to the time left, measured against the base move
                 // time. With 1.5 seconds left of 3 the fill is 0.5.
-                tutorialRefs.PlayerTurnTimeLeft.fillAmount = playerMoveTime / kPlayerMoveTime;
+                tutorialRefs.PlayerTurnTimeLeft.fillAmount = playerMoveTime / maxPlayerMoveTime;
                 // The cast truncates toward zero, so 2.95 seconds shows as "2" and the final
                 // fraction of a second shows as "0".
                 tutorialRefs.moveTimeText.text = ((int)playerMoveTime).ToString();

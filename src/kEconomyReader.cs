@@ -210,17 +210,17 @@ public class cEconomyReader : Singleton<cEconomyReader> {
 			if (reader != null) {
 				string sectionID = "";
 				while ((sectionID = reader.ReadLine()) != null) {
-					var element = sectionID.Split(',');
+					var markerElements = sectionID.Split(',');
 					// Only the first comma field names the section, so trailing commas on the
 					// marker line are ignored.
-					sectionID = element[0];
+					sectionID = markerElements[0];
 					bool skipSectionHeading = false;
 					string line = "";
 					while ((line = reader.ReadLine ()) != null) {
-						var element2 = line.Split(',');
+						var elements = line.Split(',');
 						// [END] closes the section before any heading check, so an empty section
 						// needs no heading row.
-						if(element2[0].Equals(kEconomyReader.END))
+						if(elements[0].Equals(kEconomyReader.END))
 							break;
 						else if(!skipSectionHeading){
 							skipSectionHeading = true;
@@ -230,47 +230,47 @@ public class cEconomyReader : Singleton<cEconomyReader> {
 							switch(sectionID){
 
 								 case kEconomyReader.GENERAL_SETTINGS:  
-									  LoadGeneralSettings(element2);  
+									  LoadGeneralSettings(elements);  
 									  break; 
 
 								 case kEconomyReader.ROOMS:  
-									  LoadRooms(element2);  
+									  LoadRooms(elements);  
 									  break;  
 
 								 case kEconomyReader.CHESS_SETS:  
-									  LoadChessSets(element2); 
+									  LoadChessSets(elements); 
 									  break;
 
 								 case kEconomyReader.LEVEL_PROGRESS:  
-									  LoadLevelProgress(element2);  
+									  LoadLevelProgress(elements);  
 									  break;
 
 								 case kEconomyReader.COINS_MARKET:  
-									  LoadCoinsMarket(element2);  
+									  LoadCoinsMarket(elements);  
 									  break;
 
 								 case kEconomyReader.GEMS_MARKET:  
-									  LoadGemsMarket(element2);  
+									  LoadGemsMarket(elements);  
 									  break;
 
 								  case kEconomyReader.SCEANRIO_BASED_GAMES :	
-									  LoadSceanrioBaseGames(element2);	
+									  LoadSceanrioBaseGames(elements);	
 									  break;
 											 
 								  case kEconomyReader.CHAT_PACKS :	
-									  LoadChatPacks(element2);	
+									  LoadChatPacks(elements);	
 									  break;
 
 								  case kEconomyReader.OPPONENT_NAMES :	
-									  LoadOpponentNames(element2);
+									  LoadOpponentNames(elements);
 									  break;
 
 									 case kEconomyReader.LOADING_TEXT:  
-									  LoadLoadingText(element2);  
+									  LoadLoadingText(elements);  
 									  break;
 
 								 case kEconomyReader.MATCHMAKING_TIPS : 
-									  LoadMatchMakingTips(element2); 
+									  LoadMatchMakingTips(elements); 
 									  break;
 
 									  // Rows of an unknown section are each logged and dropped,
