@@ -165,8 +165,8 @@ public class cGame : Singleton<cGame>
     }
     void StartMultiplayerGame(bool isPlayerOwnWhite)
     {
-        Singleton<cAnalytics>.Instance.LogEvent("MatchMaking:MatchType:", "RealPlayer");
-        Singleton<cAnalytics>.Instance.LogEvent("MatchType:Trophies:", Singleton<cPlayer>.Instance.GetPlayerTrophies() + ":" + Singleton<cPlayer>.Instance.opponent.Trophies);
+        Singleton<cAnalytics>.Instance.LogEvent(kAnalytics.kMatchFoundWithType, kAnalytics.kRealPlayer);
+        Singleton<cAnalytics>.Instance.LogEvent(kAnalytics.kMatchFoundWithTrophies, Singleton<cPlayer>.Instance.GetPlayerTrophies() + ":" + Singleton<cPlayer>.Instance.opponent.Trophies);
 
         chessBoard.Mode = cChessBoard.BoardMode.PlayerVsPlayer;
         InitilizeGame(isPlayerOwnWhite);
@@ -174,8 +174,8 @@ public class cGame : Singleton<cGame>
 
     void StartSinglePlayerGame()
     {
-        Singleton<cAnalytics>.Instance.LogEvent("MatchMaking:MatchType:", "AI");
-        Singleton<cAnalytics>.Instance.LogEvent("MatchType:Trophies:",Singleton<cPlayer>.Instance.GetPlayerTrophies() + ":" + Singleton<cPlayer>.Instance.opponent.Trophies);
+        Singleton<cAnalytics>.Instance.LogEvent(kAnalytics.kMatchFoundWithType, kAnalytics.kAI);
+        Singleton<cAnalytics>.Instance.LogEvent(kAnalytics.kMatchFoundWithTrophies,Singleton<cPlayer>.Instance.GetPlayerTrophies() + ":" + Singleton<cPlayer>.Instance.opponent.Trophies);
 
         bool isPlayerOwnWhite = (UnityEngine.Random.Range(1, 3) == 1);
         this.isPlayerOwnWhite = isPlayerOwnWhite;
@@ -326,12 +326,12 @@ public class cGame : Singleton<cGame>
                 playerDisconnectTime++;
                 if (gameState == GameState.GamePlay)
                 {
-                    if (playerDisconnectTime > (30))
+                    if (playerDisconnectTime > 30)
                     {
                         GamePlayerStateChanged(GameConnectionState.Disconnected);
                     }
                 }
-                else if (playerDisconnectTime > (10))
+                else if (playerDisconnectTime > 10)
                 {
                     GamePlayerStateChanged(GameConnectionState.Disconnected);
                 }
@@ -346,7 +346,7 @@ public class cGame : Singleton<cGame>
                         StopTimer();
                     }
                     opponentDisconnectTime++;
-                    if (opponentDisconnectTime > (30))
+                    if (opponentDisconnectTime > 30)
                     {
                         GameOpponentStateChanged(GameConnectionState.Disconnected);
                     }
@@ -679,7 +679,7 @@ public class cGame : Singleton<cGame>
             chessBoard.RevertLastMove(1);
 
         chessBoard._playerCanUndo = false;
-        if ((int)chessBoard.Mode == 0)
+        if (chessBoard.Mode == cChessBoard.BoardMode.PlayerVsPlayer)
         {
             byte from = (byte)'A';
             sbyte promotion = (sbyte)'A';
@@ -903,7 +903,7 @@ public class cGame : Singleton<cGame>
 
     #endregion
 
-    #region RANDOM GAE TYPE
+    #region RANDOM GAME TYPE
     public void TimeOver(bool isPlayerTimeOver)
     {
         MatchResultType resultType;
@@ -995,7 +995,7 @@ public class cGame : Singleton<cGame>
         {
             playerRandomGametype = randomGametype;
         }
-        else if (opponent.customProperties.TryGetValue("PlayerRandomGameType", out playerRandomGametypeValue))
+        else if (opponent.customProperties.TryGetValue(kPhoton.KEY_RANDOM_MODE_GAME_TYPE, out playerRandomGametypeValue))
         {
             playerRandomGametype = int.Parse(playerRandomGametypeValue.ToString());
             randomGametype = playerRandomGametype;
@@ -1003,7 +1003,7 @@ public class cGame : Singleton<cGame>
         if (playerRandomGametype == 0)
         {
             object playerRandomGameString0Value;
-            if (opponent.customProperties.TryGetValue("PlayerRandomPieces0", out playerRandomGameString0Value))
+            if (opponent.customProperties.TryGetValue(kPhoton.KEY_PLAYER_RANDOM_PIECES0, out playerRandomGameString0Value))
             {
                 opponentGameString = playerRandomGameString0Value.ToString();
             }
@@ -1011,7 +1011,7 @@ public class cGame : Singleton<cGame>
         else if (playerRandomGametype == 1)
         {
             object playerRandomGameString1Value;
-            if (opponent.customProperties.TryGetValue("PlayerRandomPieces1", out playerRandomGameString1Value))
+            if (opponent.customProperties.TryGetValue(kPhoton.KEY_PLAYER_RANDOM_PIECES1, out playerRandomGameString1Value))
             {
                 opponentGameString = playerRandomGameString1Value.ToString();
             }
@@ -1019,7 +1019,7 @@ public class cGame : Singleton<cGame>
         else if (playerRandomGametype == 2)
         {
             object playerRandomGameString2Value;
-            if (opponent.customProperties.TryGetValue("PlayerRandomPieces2", out playerRandomGameString2Value))
+            if (opponent.customProperties.TryGetValue(kPhoton.KEY_PLAYER_RANDOM_PIECES2, out playerRandomGameString2Value))
             {
                 opponentGameString = playerRandomGameString2Value.ToString();
             }
@@ -1028,11 +1028,11 @@ public class cGame : Singleton<cGame>
         {
             object playerRandomGameString1Value;
             object playerRandomGameString2Value;
-            if (!isPlayerOwnWhite && opponent.customProperties.TryGetValue("PlayerRandomPieces1", out playerRandomGameString1Value))
+            if (!isPlayerOwnWhite && opponent.customProperties.TryGetValue(kPhoton.KEY_PLAYER_RANDOM_PIECES1, out playerRandomGameString1Value))
             {
                 opponentGameString = playerRandomGameString1Value.ToString();
             }
-            else if (opponent.customProperties.TryGetValue("PlayerRandomPieces2", out playerRandomGameString2Value))
+            else if (opponent.customProperties.TryGetValue(kPhoton.KEY_PLAYER_RANDOM_PIECES2, out playerRandomGameString2Value))
             {
                 opponentGameString = playerRandomGameString2Value.ToString();
             }
@@ -1063,7 +1063,7 @@ public class cGame : Singleton<cGame>
         PhotonPlayer opponent = Singleton<cNetwork>.Instance.photonRoom.Opponent;
         object playerScenatioModeGameValueIndex;
 
-        if (opponent.customProperties.TryGetValue("ScenarioModeGameIndex", out playerScenatioModeGameValueIndex))
+        if (opponent.customProperties.TryGetValue(kPhoton.KEY_SCENARIO_MODE_GAME_INDEX, out playerScenatioModeGameValueIndex))
         {
             int parsedIndex;
             if (playerScenatioModeGameValueIndex != null

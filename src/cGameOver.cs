@@ -44,34 +44,34 @@ public class cGameOver : Singleton<cGameOver>
         // nothing here.
         if(Singleton<cPlayer>.Instance.GetTotalPlayedGames() == 0 && gameInstance.matchResult == MatchResult.PlayerWon){
             Singleton<cAnalytics>.Instance.LogAdjustEvent("YOUR_ADJUST_EVENT_TOKEN");
-            Singleton<cAnalytics>.Instance.LogEvent("AcquiredPlayer:Result:", "Win");
+            Singleton<cAnalytics>.Instance.LogEvent(kAnalytics.kAcquiredPlayerWithResult, kAnalytics.kWins);
         
         }else if(Singleton<cPlayer>.Instance.GetTotalPlayedGames() == 0 && gameInstance.matchResult == MatchResult.PlayerLost){
             Singleton<cAnalytics>.Instance.LogAdjustEvent("YOUR_ADJUST_EVENT_TOKEN");
-            Singleton<cAnalytics>.Instance.LogEvent("AcquiredPlayer:Result:", "Loss");
+            Singleton<cAnalytics>.Instance.LogEvent(kAnalytics.kAcquiredPlayerWithResult, kAnalytics.kLoss);
         }
 
         if(gameInstance.matchResult == MatchResult.PlayerWon || gameInstance.matchResult == MatchResult.PlayerLost){
             if(gameInstance.matchResultType == MatchResultType.CheckMate){
-                Singleton<cAnalytics>.Instance.LogEvent("GameEnd:EndType:", "Checkmate");
+                Singleton<cAnalytics>.Instance.LogEvent(kAnalytics.kGameEndWithResult, kAnalytics.kCheckmate);
                 gameOverView.CheckMate();
             }else if(gameInstance.matchResultType == MatchResultType.OpponentTimeOver || gameInstance.matchResultType == MatchResultType.PlayerTimeOver){
-                Singleton<cAnalytics>.Instance.LogEvent("GameEnd:EndType:", "Timeover");
+                Singleton<cAnalytics>.Instance.LogEvent(kAnalytics.kGameEndWithResult, kAnalytics.kTimeover);
                 gameOverView.TimeOver();
             }else if(gameInstance.matchResultType == MatchResultType.Disconnected){
-                Singleton<cAnalytics>.Instance.LogEvent("GameEnd:EndType:", "Disconnect");
+                Singleton<cAnalytics>.Instance.LogEvent(kAnalytics.kGameEndWithResult, kAnalytics.kDisconnect);
                 Singleton<cHud>.Instance.HideReconnectingDialog();
                 gameOverView.Disconnected();
             }
         }else if(gameInstance.matchResult == MatchResult.Draw){
             if(gameInstance.matchResultType == MatchResultType.StaleMate){
-                Singleton<cAnalytics>.Instance.LogEvent("GameEnd:EndType:", "Stalemate");
+                Singleton<cAnalytics>.Instance.LogEvent(kAnalytics.kGameEndWithResult, kAnalytics.kStalemate);
                 gameOverView.StaleMate();
             }else if(gameInstance.matchResultType == MatchResultType.Hacking){
-                Singleton<cAnalytics>.Instance.LogEvent("GameEnd:EndType:", "Hacking");
+                Singleton<cAnalytics>.Instance.LogEvent(kAnalytics.kGameEndWithResult, kAnalytics.kHacking);
                 gameOverView.GameHacked();
             }else if(gameInstance.matchResultType == MatchResultType.RepeatMoves){
-                Singleton<cAnalytics>.Instance.LogEvent("GameEnd:EndType:", "Draw");
+                Singleton<cAnalytics>.Instance.LogEvent(kAnalytics.kGameEndWithResult, kAnalytics.kDraw);
                 gameOverView.RepeatMoves();
             }
         }

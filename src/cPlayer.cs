@@ -67,30 +67,29 @@ public class cPlayer : Singleton<cPlayer>
 		
 		// Each key is optional; when it is missing the field keeps its default of 0 or null. A
 		// value that is not a boxed int throws on the cast.
-		object data = new object();
-		if(photonPlayer.customProperties.TryGetValue("Level",out data))
+		object data;
+		if(photonPlayer.customProperties.TryGetValue(kPhoton.KEY_LEVEL,out data))
 		opponent.Level = (int) data;
 
-		object trophies = new object();
-		// The key is read as spelled here, so the sender must use the same spelling.
-		if(photonPlayer.customProperties.TryGetValue("Tropies",out trophies))
+		object trophies;
+		if(photonPlayer.customProperties.TryGetValue(kPhoton.KEY_TROPIES,out trophies))
 		opponent.Trophies = (int) trophies;
 
 
-		object gamesWon = new object();
-		if(photonPlayer.customProperties.TryGetValue("GamesWon",out gamesWon))
+		object gamesWon;
+		if(photonPlayer.customProperties.TryGetValue(kPhoton.KEY_GAMES_WON,out gamesWon))
 		opponent.GamesWon = (int) gamesWon;
 
-		object gamesLost = new object();
-		if(photonPlayer.customProperties.TryGetValue("GamesLost",out gamesLost))
+		object gamesLost;
+		if(photonPlayer.customProperties.TryGetValue(kPhoton.KEY_GAMES_LOST,out gamesLost))
 		opponent.GamesLost = (int) gamesLost;
 
-		object chessSetId = new object();
-		if(photonPlayer.customProperties.TryGetValue("ChessSetID",out chessSetId))
+		object chessSetId;
+		if(photonPlayer.customProperties.TryGetValue(kPhoton.KEY_CHESS_SET_ID,out chessSetId))
 		opponent.ChessSetID = (int) chessSetId;
 	
-		object pictureURL = new object();
-		if(photonPlayer.customProperties.TryGetValue("PictureURL",out pictureURL))
+		object pictureURL;
+		if(photonPlayer.customProperties.TryGetValue(kPhoton.KEY_PICTURE_URL,out pictureURL))
 		opponent.PictureURL = pictureURL.ToString();
 
 
@@ -146,14 +145,14 @@ public class cPlayer : Singleton<cPlayer>
 		}
 
 
-		bool male;
+		bool isSilhouette;
 		if (UnityEngine.Random.Range (0, 2) == 0) {
-			male = true;		
+			isSilhouette = true;		
 		} else {
-			male = false;		
+			isSilhouette = false;		
 		}
 
-		opponent.Picture = (Texture2D)Singleton<cMatchMaking>.Instance.GetNextOpponentProfilePictureAndSetName(male);
+		opponent.Picture = (Texture2D)Singleton<cMatchMaking>.Instance.GetNextOpponentProfilePictureAndSetName(isSilhouette);
 
 	}
 
