@@ -8,8 +8,8 @@ public class cCastlingMove : cMove
 	/// </summary>
 	public byte secondFrom;
 	public byte secondTo;
-	public cCastlingMove(byte fromp, byte top, sbyte posVal, byte s_from, byte s_to) : base(fromp, top, posVal) {
-		secondFrom = s_from;
-		secondTo = s_to;
+	public cCastlingMove(byte fromSquare, byte toSquare, sbyte posVal, byte secondFromSquare, byte secondToSquare) : base(fromSquare, toSquare, posVal) {
+		secondFrom = secondFromSquare;
+		secondTo = secondToSquare;
 	}
 }

@@ -6,7 +6,7 @@ public class cEnPassantMove : cMove
 	/// Extra square beside from and to, since in en passant the captured pawn does not stand on to.
 	/// </summary>
 	public byte attackingSquare;
-	public cEnPassantMove(byte fromp, byte tomp, sbyte posval, byte attackSquare) : base(fromp, tomp, posval) {
+	public cEnPassantMove(byte fromSquare, byte toSquare, sbyte posVal, byte attackSquare) : base(fromSquare, toSquare, posVal) {
 		attackingSquare = attackSquare;
 	}
 }

@@ -72,21 +72,21 @@ public class cGameOverView: MonoBehaviour
 	#region Players_Profile
 
 	public void SetPlayerData(){
-		mPlayer p = Singleton<cPlayer>.Instance.player;
-		gameOverRef.playerName.text = p.Name;
-		gameOverRef.playerLevel.text = p.Level.ToString();
-		gameOverRef.PlayerTrophies.text = p.Trophies.ToString ();
-		gameOverRef.playerPointsValue.text = '0'.ToString();
-		if(p.Picture != null)
-			gameOverRef.playerProfilePicture.texture = p.Picture;
+		mPlayer player = Singleton<cPlayer>.Instance.player;
+		gameOverRef.playerName.text = player.Name;
+		gameOverRef.playerLevel.text = player.Level.ToString();
+		gameOverRef.PlayerTrophies.text = player.Trophies.ToString ();
+		gameOverRef.playerPointsValue.text = "0";
+		if(player.Picture != null)
+			gameOverRef.playerProfilePicture.texture = player.Picture;
 	}
 
 	public void SetOpponentData(){
-		mPlayer p = Singleton<cPlayer>.Instance.opponent;
-		gameOverRef.opponentName.text = p.Name;
-		gameOverRef.opponentLevel.text = p.Level.ToString();
-		gameOverRef.opponentTrophies.text = p.Trophies.ToString ();
-		gameOverRef.opponentPointsValue.text = '0'.ToString();
+		mPlayer opponent = Singleton<cPlayer>.Instance.opponent;
+		gameOverRef.opponentName.text = opponent.Name;
+		gameOverRef.opponentLevel.text = opponent.Level.ToString();
+		gameOverRef.opponentTrophies.text = opponent.Trophies.ToString ();
+		gameOverRef.opponentPointsValue.text = "0";
 		LoadOpponentProfilePicture ();
 	}
 
@@ -228,7 +228,7 @@ public class cGameOverView: MonoBehaviour
 		seq.Append(gameOverRef.gameStatus.DOLocalMoveY (0, 0.3f).SetEase(Ease.Linear))
 			.AppendCallback(ActivateInstantGlow).Join(gameOverRef.blade.DOLocalMove (new Vector3(-10, 110, 0), 0.07f).SetEase(Ease.InQuart))
 			.Join(gameOverRef.gameOverTextObject.DOLocalMoveX (0, 0.2f).SetEase(Ease.Linear)).Join(gameOverRef.blur.DOLocalMoveX(0, 0.2f).SetEase(Ease.Linear))
-			.AppendInterval(3 + delay).Append (gameOverRef.gameStatus.DOLocalMoveY (500, 0.2f).SetEase (Ease.Linear).SetEase(Ease.Linear))
+			.AppendInterval(3 + delay).Append (gameOverRef.gameStatus.DOLocalMoveY (500, 0.2f).SetEase (Ease.Linear))
 			.Join(gameOverRef.gameOverTextObject.DOLocalMoveX (-600, 0.2f).SetEase (Ease.Linear))
 			.Join(gameOverRef.blur.DOLocalMoveX (600, 0.2f).SetEase(Ease.Linear)).AppendCallback(gameOverInstance.EndGame)
 			.Play ();

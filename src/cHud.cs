@@ -4,7 +4,7 @@ using UnityEngine;
 public class cHud : Singleton<cHud>
 {
     int maxPlayerMoveTime = 5;
-    int kOpponentMoveTime = 5;
+    int maxOpponentMoveTime = 5;
 
     float kCoroutineTimeInterval = 0.05f;
     public float playerGameTime;
@@ -208,8 +208,8 @@ public class cHud : Singleton<cHud>
         opponentGameTime = room.BaseTime;
         int chessSetID = cPlayer.Instance.opponent.ChessSetID;
 
-        kOpponentMoveTime = cChessSet.Instance.GetBaseMoveTime(chessSetID) + cChessSet.Instance.GetExtraMoveTime(chessSetID);
-        opponentMoveTime = kOpponentMoveTime;
+        maxOpponentMoveTime = cChessSet.Instance.GetBaseMoveTime(chessSetID) + cChessSet.Instance.GetExtraMoveTime(chessSetID);
+        opponentMoveTime = maxOpponentMoveTime;
     }
 
     void SetPlayerGameTime(int timeLeft)
@@ -284,10 +284,10 @@ public class cHud : Singleton<cHud>
                     // On the player's turn the opponent's move allowance is refilled once to its
                     // full value and its bar redrawn, so each turn starts with a full per-move
                     // budget.
-                    if (opponentMoveTime < kOpponentMoveTime)
+                    if (opponentMoveTime < maxOpponentMoveTime)
                     {
-                        opponentMoveTime = kOpponentMoveTime;
-                        SetOpponentMoveTime(FillAmount(opponentMoveTime, kOpponentMoveTime));
+                        opponentMoveTime = maxOpponentMoveTime;
+                        SetOpponentMoveTime(FillAmount(opponentMoveTime, maxOpponentMoveTime));
                         SetOpponentExtraMoveTime((int)opponentMoveTime, true);
                     }
 
@@ -334,7 +334,7 @@ public class cHud : Singleton<cHud>
                     else
                     {
                         opponentMoveTime -= kCoroutineTimeInterval;
-                        SetOpponentMoveTime(FillAmount(opponentMoveTime, kOpponentMoveTime));
+                        SetOpponentMoveTime(FillAmount(opponentMoveTime, maxOpponentMoveTime));
                         SetOpponentExtraMoveTime((int)opponentMoveTime, opponentMoveTime <= 0);
                     }
                 }

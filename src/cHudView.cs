@@ -16,7 +16,7 @@ public class cHudView : Singleton<cHudView>
     bool isOpponentConnected = true;
 
     cChessSet chessSetInstance;
-    GameObject Hud;
+    GameObject hud;
 
     Coroutine reconnectingCoroutine;
     Coroutine remainingTimeCoroutine;
@@ -39,11 +39,11 @@ public class cHudView : Singleton<cHudView>
         gameInstance = cGame.Instance;
 
         // ResignGame is passed as the callback when creating the view.
-        Hud = cViewStack.Instance.CreateView("GameHud",
+        hud = cViewStack.Instance.CreateView("GameHud",
             Singleton<cHud>.Instance.ResignGame,
             ViewScreenType.FullScreenMenu, Layer.Lower, false);
 
-        gameHudRefs = Hud.GetComponent<rHud>();
+        gameHudRefs = hud.GetComponent<rHud>();
         chessSetInstance = cChessSet.Instance;
 
         // Needs gameHudRefs, so it must run after GetComponent. It also records the default
@@ -73,7 +73,7 @@ public class cHudView : Singleton<cHudView>
         // The HUD object is destroyed first, and then the view is removed from the stack.
         GameObject.Destroy(gameHudRefs.gameObject);
 
-        cViewStack.Instance.PopView(Hud);
+        cViewStack.Instance.PopView(hud);
     }
 
     #endregion Public Method.
@@ -219,8 +219,8 @@ public class cHudView : Singleton<cHudView>
     //Change Color Of Profile Image According To Turn.
     public void SetTurn(bool isPlayerTurn)
     {
-        // Lets the first timer or indicator value of the new turn pass the LocalTime check.
-        LocalTime = -1;
+        // Lets the first timer or indicator value of the new turn through.
+        lastHandledSecond = -1;
         if (isPlayerTurn)
         {
             // Snapshot of the player's game time at the start of the turn.
@@ -358,13 +358,13 @@ public class cHudView : Singleton<cHudView>
         gameHudRefs.playerGameTimeLeft.text = timeLeft;
     }
 
-    int LocalTime = -1;
+    int lastHandledSecond = -1;
     public void CheckPlayerTimerScaleAnimation(int timeLeft)
     {
-        // LocalTime holds the last second handled, so several calls within the same second animate
-        // only once. SetTurn resets it to -1, so the first value of a new turn is always handled.
-        // ShowTimeIndicator uses the same field.
-        if (LocalTime != timeLeft)
+        // Several calls within the same second animate only once. SetTurn resets the field to -1,
+        // so the first value of a new turn is always handled. ShowTimeIndicator uses the same
+        // field.
+        if (lastHandledSecond != timeLeft)
         {
             // Fires once every 10 seconds counted from the start of the turn, using the game time
             // captured in SetTurn. For example, with a factor of 120 it fires at 110, 100, 90 and
@@ -399,7 +399,7 @@ public class cHudView : Singleton<cHudView>
                 }
                 hintSequence.Play();
             }
-            LocalTime = timeLeft;
+            lastHandledSecond = timeLeft;
         }
     }
 
@@ -449,17 +449,17 @@ public class cHudView : Singleton<cHudView>
         if (!isTimeIndicatorActive)
         {
             ActivateTimeIndicator();
-            LocalTime = timeLeft;
+            lastHandledSecond = timeLeft;
         }
         else
         {
-            if (LocalTime != timeLeft)
+            if (lastHandledSecond != timeLeft)
             {
                 cGameAudio.Instance.PlaySFX(kAudio.SFX.TingSfx);
                 DOTween.Sequence()
                     .Append(gameHudRefs.timeIndicatorObject.DOScale(new Vector3(1.3f, 1.3f, 1.3f), 0.1f).SetEase(Ease.Linear).SetLoops(2, LoopType.Yoyo))
                     .Play();
-                LocalTime = timeLeft;
+                lastHandledSecond = timeLeft;
             }
         }
 
@@ -513,28 +513,28 @@ public class cHudView : Singleton<cHudView>
     {
         // The room ID is used directly as an index into the header color, sprite and background
         // arrays. Each array needs an entry for every room ID.
-        int Index = cRoomSelection.Instance.GetSelectedRoom().ID;
+        int roomIndex = cRoomSelection.Instance.GetSelectedRoom().ID;
 
-        gameHudRefs.starHeaderGlowLeft.color = gameHudRefs.headerStarGlowColor[Index];
-        gameHudRefs.starHeaderGlowRight.color = gameHudRefs.headerStarGlowColor[Index];
+        gameHudRefs.starHeaderGlowLeft.color = gameHudRefs.headerStarGlowColor[roomIndex];
+        gameHudRefs.starHeaderGlowRight.color = gameHudRefs.headerStarGlowColor[roomIndex];
 
-        gameHudRefs.topLeftHeader.sprite = gameHudRefs.headerSprites[Index];
-        gameHudRefs.topRightHeader.sprite = gameHudRefs.headerSprites[Index];
+        gameHudRefs.topLeftHeader.sprite = gameHudRefs.headerSprites[roomIndex];
+        gameHudRefs.topRightHeader.sprite = gameHudRefs.headerSprites[roomIndex];
 
         gameHudRefs.topLeftHeader.SetNativeSize();
         gameHudRefs.topRightHeader.SetNativeSize();
 
-        gameHudRefs.topRightHeaderBG.sprite = gameHudRefs.headerBGSprites[Index];
-        gameHudRefs.topLeftHeaderBG.sprite = gameHudRefs.headerBGSprites[Index];
+        gameHudRefs.topRightHeaderBG.sprite = gameHudRefs.headerBGSprites[roomIndex];
+        gameHudRefs.topLeftHeaderBG.sprite = gameHudRefs.headerBGSprites[roomIndex];
 
         // Tutorial mode only changes the room title to entry 0. The header sprites and colors
         // still follow the selected room.
         if (cTutorial.Instance.isTutorialMode)
         {
-            Index = 0;
+            roomIndex = 0;
         }
 
-        gameHudRefs.roomTitle.sprite = gameHudRefs.roomHeaderTitle[Index];
+        gameHudRefs.roomTitle.sprite = gameHudRefs.roomHeaderTitle[roomIndex];
         gameHudRefs.roomTitle.SetNativeSize();
 
 
@@ -804,10 +804,10 @@ public class cHudView : Singleton<cHudView>
         }
     }
 
-    public void ShowGameStatus(string ShowStatus)
+    public void ShowGameStatus(string status)
     {
         gameHudRefs.gameStatus.gameObject.SetActive(true);
-        gameHudRefs.gameStatus.text = ShowStatus;
+        gameHudRefs.gameStatus.text = status;
     }
 
     public void ShowOpponentReconnectingStatus()
@@ -1105,7 +1105,7 @@ public class cHudView : Singleton<cHudView>
         gameHudRefs.playerChatMessageObject.SetActive(false);
     }
 
-    DG.Tweening.Sequence OpponentChatMessageSequence;
+    DG.Tweening.Sequence opponentChatMessageSequence;
     public void ShowOpponentChatMessage(string chatMessage)
     {
         gameHudRefs.opponentChatMessageObject.SetActive(true);
@@ -1116,14 +1116,14 @@ public class cHudView : Singleton<cHudView>
         //For Formating Box
         gameHudRefs.opponentChatMessageBG.sizeDelta = new Vector2(gameHudRefs.opponentChatMessageText.preferredWidth + 12, gameHudRefs.opponentChatMessageBG.rect.height);
 
-        if (OpponentChatMessageSequence != null)
+        if (opponentChatMessageSequence != null)
         {
-            OpponentChatMessageSequence.Kill();
+            opponentChatMessageSequence.Kill();
         }
 
-        OpponentChatMessageSequence = DOTween.Sequence();
+        opponentChatMessageSequence = DOTween.Sequence();
 
-        OpponentChatMessageSequence.Append(gameHudRefs.opponentChatMessageObject.transform.DOScale(Vector3.one, 0.3f).SetEase(Ease.OutBack))
+        opponentChatMessageSequence.Append(gameHudRefs.opponentChatMessageObject.transform.DOScale(Vector3.one, 0.3f).SetEase(Ease.OutBack))
                     .AppendInterval(4)
                     .Append(gameHudRefs.opponentChatMessageObject.transform.DOScale(Vector3.zero, 0.2f).SetEase(Ease.InBack))
                     .AppendCallback(HideOpponentChatMessage)

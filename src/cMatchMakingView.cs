@@ -24,7 +24,7 @@ public class cMatchMakingView {
 	private cGame gameInstance;
 
 	private Sequence playerChatMessageSequence;
-	private Sequence OpponentChatMessageSequence;
+	private Sequence opponentChatMessageSequence;
 
 	public void Open() {
 		matchmakingInstance = Singleton<cMatchMaking>.Instance;
@@ -218,8 +218,8 @@ public class cMatchMakingView {
 			for (int i = 0; i < matchMakingRefs.winCoins.Length; i++) {
 				time += 0.08f;
 				// Random x offset from -30 to 29, so the coins do not all travel along one line.
-				int index = UnityEngine.Random.Range(-30,30);
-				matchMakingRefs.winCoins[i].localPosition = new Vector3(matchMakingRefs.avatarEndPoint.localPosition.x + index, matchMakingRefs.avatarEndPoint.localPosition.y, matchMakingRefs.avatarEndPoint.localPosition.z);
+				int xOffset = UnityEngine.Random.Range(-30,30);
+				matchMakingRefs.winCoins[i].localPosition = new Vector3(matchMakingRefs.avatarEndPoint.localPosition.x + xOffset, matchMakingRefs.avatarEndPoint.localPosition.y, matchMakingRefs.avatarEndPoint.localPosition.z);
 				showResultInitialSequence.Insert(time, matchMakingRefs.winCoins[i].DOLocalMove(matchMakingRefs.coinsEndPoint.localPosition,0.35f).SetEase(Ease.InCubic));
 				// Each coin fades out at 0.33 s, just before its 0.35 s move ends, so it vanishes
 				// on arrival.
@@ -230,8 +230,8 @@ public class cMatchMakingView {
 			showResultInitialSequence.Append(matchMakingRefs.coinsChildObject.DOScale(new Vector3(1.05f, 1.05f, 1.05f), 0.075f).SetLoops(18,LoopType.Yoyo));
 			for (int i = 0; i < matchMakingRefs.winCoins.Length; i++) {
 				time += 0.08f;
-				int index = UnityEngine.Random.Range(-30,30);
-				matchMakingRefs.winCoins[i].localPosition = new Vector3(matchMakingRefs.coinsEndPoint.localPosition.x + index, matchMakingRefs.coinsEndPoint.localPosition.y, matchMakingRefs.coinsEndPoint.localPosition.z);
+				int xOffset = UnityEngine.Random.Range(-30,30);
+				matchMakingRefs.winCoins[i].localPosition = new Vector3(matchMakingRefs.coinsEndPoint.localPosition.x + xOffset, matchMakingRefs.coinsEndPoint.localPosition.y, matchMakingRefs.coinsEndPoint.localPosition.z);
 				// On a loss the coins fly the other way, from the coin box to the avatar.
 				showResultInitialSequence.Insert(time, matchMakingRefs.winCoins[i].DOLocalMove(matchMakingRefs.avatarEndPoint.localPosition,0.35f).SetEase(Ease.InCubic));
 				showResultInitialSequence.Insert(time, matchMakingRefs.winCoinsImagesList[i].DOFade(1,0.05f).SetEase(Ease.Linear));
@@ -573,11 +573,11 @@ public class cMatchMakingView {
 		}else{
 			matchMakingRefs.opponentChatMessageBG.sizeDelta = new Vector2(matchMakingRefs.opponentChatMessageText.preferredWidth+12, matchMakingRefs.opponentChatMessageBG.rect.height);
 		}
-		if (OpponentChatMessageSequence != null) {
-			OpponentChatMessageSequence.Kill();
+		if (opponentChatMessageSequence != null) {
+			opponentChatMessageSequence.Kill();
 		}
-		OpponentChatMessageSequence = DOTween.Sequence();
-		OpponentChatMessageSequence
+		opponentChatMessageSequence = DOTween.Sequence();
+		opponentChatMessageSequence
 			.Append(matchMakingRefs.opponentChatMessageObject.transform.DOScale(new Vector3(-1,1,1), 0.3f).SetEase(Ease.OutBack))
 			.Play();
 	}
@@ -684,7 +684,7 @@ public class cMatchMakingView {
 			.Append(matchMakingRefs.playerBetCoins.DOLocalMoveX(0, 0.3f).SetEase(Ease.OutBack))
 			.Join(matchMakingRefs.opponentBetCoins.DOLocalMoveX(0, 0.3f).SetEase(Ease.OutBack))
 			.AppendCallback(StartPrizeCountUpAnimationCoroutine)
-			.AppendCallback(ActivateBitCoins);
+			.AppendCallback(ActivateBetCoins);
 
 			// Bet coins set off 0.1 s apart, the first at 0.6 s. Their flights run at the same
 			// absolute times as the earlier appended tweens.
@@ -708,12 +708,12 @@ public class cMatchMakingView {
 			sequence.Play();
 	}
 
-	void ActivateBitCoins() {
+	void ActivateBetCoins() {
 		Singleton<cGameAudio> .Instance.PlaySoundAfterTime(kAudio.SFX.CoinsSfx, 0, 1, 0.15f);
-		matchmakingInstance.StartCoroutine(ActivateBitCoinsCoroutine());
+		matchmakingInstance.StartCoroutine(ActivateBetCoinsCoroutine());
 	}
 
-	IEnumerator ActivateBitCoinsCoroutine() {
+	IEnumerator ActivateBetCoinsCoroutine() {
 		// Piles switch on from the last index to the first, one every 0.06 s.
 		for (int i = matchMakingRefs.betCoinsPiles.Length - 1; i >= 0 ; i--) {
 			matchMakingRefs.betCoinsPiles[i].gameObject.SetActive(true);
@@ -783,7 +783,6 @@ public class cMatchMakingView {
 		matchMakingRefs.instantGlow.SetActive(true);
 		string opponentPieceSprite = Singleton<cChessSet>.Instance.GetChessSetName(Singleton<cPlayer>.Instance.opponent.ChessSetID);
 		matchMakingRefs.opponentPieceImage.sprite = GetPieceSprite(opponentPieceSprite);
-		matchMakingRefs.opponentPieceImage.SetNativeSize ();
 		matchMakingRefs.opponentPieceImage.SetNativeSize ();
 		MatchFoundAnimation();
 		Singleton<cGameAudio>.Instance.FadeMusic (0.0f);

@@ -8,10 +8,10 @@ public class cMove {
 	public int val;
 	public cMove bestResponse;
 	public bool queened;
-	public cMove(byte fromp, byte top, sbyte posVal = 0)
+	public cMove(byte fromSquare, byte toSquare, sbyte posVal = 0)
 	{
-		from = fromp;
-		to = top;
+		from = fromSquare;
+		to = toSquare;
 		positionalVal = posVal;
 	}
 	

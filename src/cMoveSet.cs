@@ -7,18 +7,18 @@ public class cMoveSet
 	public sbyte type;
 	public List<sbyte> positionalValues = new List<sbyte>();
 	/// <summary>
-	/// from and type are set before the loop because _findPositionalValueAt reads both.
+	/// from and type are set before the loop because FindPositionalValueAt reads both.
 	/// positionalValues stays index-aligned with moves.
 	/// </summary>
-	public cMoveSet(List<int> movesp, int fromp, int typesp)
+	public cMoveSet(List<int> moveSquares, int fromSquare, int pieceType)
 	{
 		moves = new List<sbyte>();
-		from = (byte) fromp;
-		type = (sbyte) typesp;
-		foreach(sbyte at in movesp)
+		from = (byte) fromSquare;
+		type = (sbyte) pieceType;
+		foreach(sbyte at in moveSquares)
 		{
 			moves.Add(at);
-			positionalValues.Add(_findPositionalValueAt(at));
+			positionalValues.Add(FindPositionalValueAt(at));
 		}
 	}
 
@@ -26,7 +26,7 @@ public class cMoveSet
 	/// Gain from moving to at: the table value at the target minus the value at from, e.g. 5 to 20
 	/// gives 15. A negative at gives 0, as does any type without a table.
 	/// </summary>
-	sbyte _findPositionalValueAt(sbyte at)
+	sbyte FindPositionalValueAt(sbyte at)
 	{
 		if (at < 0)
 			return 0;

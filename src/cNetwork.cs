@@ -286,7 +286,6 @@ public class cNetwork : Singleton<cNetwork> {
 		moveCount = -1 ;
 
 		opponentGameLoaded = false ;
-		opponentGameLoaded = false ;
 
 		playerGameLoaded = false ;
 

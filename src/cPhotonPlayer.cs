@@ -158,7 +158,7 @@ public class cPhotonPlayer : MonoBehaviour {
 				playerMoveQueue.Dequeue() ;
 
 				if(playerMoveQueue.Count >= 1) {
-					playerMoveCoroutine = StartCoroutine(PlayerMoveCoroutine()); ;
+					playerMoveCoroutine = StartCoroutine(PlayerMoveCoroutine());
 				}
 
 			}
@@ -303,7 +303,6 @@ public class cPhotonPlayer : MonoBehaviour {
 
 		pingGooleCoroutine = null ;
 		googlePingTime = 0 ;
-		pingGooleCoroutine = null ;
 	}
 
 

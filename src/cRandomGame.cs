@@ -16,25 +16,24 @@ public class cRandomGame : Singleton<cRandomGame>
     /// </summary>
     public sbyte[] GenerateRandomGame()
     {
-        sbyte[] a = new sbyte[16];
-        int kingPileIndex = 0;
-        kingPileIndex = Random.Range(2, 7);
+        sbyte[] pieces = new sbyte[16];
+        int kingPileIndex = Random.Range(2, 7);
 
-        for (int i = 0; i < a.Length; i++)
+        for (int i = 0; i < pieces.Length; i++)
         {
             if (kingPileIndex == i)
             {
-                a[i] = 6;
+                pieces[i] = 6;
             }
             else
             {
                 sbyte val = (sbyte)Random.Range(1, 6);
                 
-                a[i] = val;
+                pieces[i] = val;
             }
         }
 
-        return a;
+        return pieces;
     }
 
     /// <summary>
@@ -42,14 +41,13 @@ public class cRandomGame : Singleton<cRandomGame>
     /// </summary>
     public sbyte[] GenerateProbibiltyRandomGame()
     {
-        sbyte[] a = new sbyte[16];
-        int kingPileIndex = 0;
-        kingPileIndex = Random.Range(3, 7);
-        for (int i = 0; i < a.Length; i++)
+        sbyte[] pieces = new sbyte[16];
+        int kingPileIndex = Random.Range(3, 7);
+        for (int i = 0; i < pieces.Length; i++)
         {
             if (kingPileIndex == i)
             {
-                a[i] = 6;
+                pieces[i] = 6;
             }
             else
             {
@@ -58,27 +56,27 @@ public class cRandomGame : Singleton<cRandomGame>
                 int randomVal = Random.Range(1, 1001);
                 if (randomVal < 100)
                 {
-                    a[i] = 1;
+                    pieces[i] = 1;
                 }
                 else if (randomVal < 370)
                 {
-                    a[i] = 2;
+                    pieces[i] = 2;
                 }
                 else if (randomVal < 650)
                 {
-                    a[i] = 3;
+                    pieces[i] = 3;
                 }
                 else if (randomVal < 900)
                 {
-                    a[i] = 4;
+                    pieces[i] = 4;
                 }
                 else
                 {
-                    a[i] = 5;
+                    pieces[i] = 5;
                 }
             }
         }
-        return a;
+        return pieces;
     }
 
     /// <summary>
@@ -88,43 +86,42 @@ public class cRandomGame : Singleton<cRandomGame>
     /// </summary>
     public sbyte[] GenerateBalancedRandomGame()
     {
-        sbyte[] a = new sbyte[16];
+        sbyte[] pieces = new sbyte[16];
         int points = 0;
         int maximumPoints = 62;
-        a[0] = 6;
-        for (var i = 1; i < a.Length; i++)
+        pieces[0] = 6;
+        for (var i = 1; i < pieces.Length; i++)
         {
             if (i < 3)
             {
                 points += 9;
-                a[i] = 5;
+                pieces[i] = 5;
             }
             else if (i < 5)
             {
                 points += 5;
-                a[i] = 2;
+                pieces[i] = 2;
             }
             else if (i < 7)
             {
                 points += 3;
-                a[i] = 3;
+                pieces[i] = 3;
             }
             else if (i < 9)
             {
                 points += 3;
-                a[i] = 4;
+                pieces[i] = 4;
             }
             else if (i < 11)
             {
                 points += 1;
-                a[i] = 1;
+                pieces[i] = 1;
             }
             else if (i == 11)
             {
                 sbyte val = (sbyte)Random.Range(2, 6);
-                int piecePoints = GetPiecePoints(val);
                 points += GetPiecePoints(val);
-                a[i] = val;
+                pieces[i] = val;
             }
             else
             {
@@ -133,73 +130,73 @@ public class cRandomGame : Singleton<cRandomGame>
                 int piecePoints = GetPiecePoints(val);
                 // Reserves one point for each slot still to fill after this one, the cost of the
                 // cheapest code (1). At i = 12 that is 3.
-                int MaximumNewPieces = 15 - i;
+                int slotsLeft = 15 - i;
                 // Example: 51 points at i = 12 and a drawn 5 (9 points) gives 9 + 51 + 3 = 63 >
                 // 62, so remaining is 11 and the code is redrawn from 1 to 4.
-                if ((piecePoints + points + MaximumNewPieces) > maximumPoints)
+                if ((piecePoints + points + slotsLeft) > maximumPoints)
                 {
                     // Each slot has its own thresholds: codes 1 to 4 (up to 5 points), codes 3 and 4
                     // (3 points), or a pawn when less is left.
                     if (i == 12)
                     {
-                        int remainingPieces = maximumPoints - points;
-                        if (remainingPieces <= 6)
+                        int remainingPoints = maximumPoints - points;
+                        if (remainingPoints <= 6)
                         {
                             val = 1;
                         }
-                        else if (remainingPieces > 8)
+                        else if (remainingPoints > 8)
                         {
                             val = (sbyte)Random.Range(1, 5);
                         }
-                        else if (remainingPieces > 6)
+                        else if (remainingPoints > 6)
                         {
                             val = (sbyte)Random.Range(3, 5);
                         }
                     }
                     else if (i == 13)
                     {
-                        int remainingPieces = maximumPoints - points;
-                        if (remainingPieces <= 5)
+                        int remainingPoints = maximumPoints - points;
+                        if (remainingPoints <= 5)
                         {
                             val = 1;
                         }
-                        else if (remainingPieces > 7)
+                        else if (remainingPoints > 7)
                         {
                             val = (sbyte)Random.Range(1, 5);
                         }
-                        else if (remainingPieces > 5)
+                        else if (remainingPoints > 5)
                         {
                             val = (sbyte)Random.Range(3, 5);
                         }
                     }
                     else if (i == 14)
                     {
-                        int remainingPieces = maximumPoints - points;
-                        if (remainingPieces <= 3)
+                        int remainingPoints = maximumPoints - points;
+                        if (remainingPoints <= 3)
                         {
                             val = 1;
                         }
-                        else if (remainingPieces > 5)
+                        else if (remainingPoints > 5)
                         {
                             val = (sbyte)Random.Range(1, 5);
                         }
-                        else if (remainingPieces > 3)
+                        else if (remainingPoints > 3)
                         {
                             val = (sbyte)Random.Range(3, 5);
                         }
                     }
                     else if (i == 15)
                     {
-                        int remainingPieces = maximumPoints - points;
-                        if (remainingPieces < 4)
+                        int remainingPoints = maximumPoints - points;
+                        if (remainingPoints < 4)
                         {
                             val = 1;
                         }
-                        else if (remainingPieces > 5)
+                        else if (remainingPoints > 5)
                         {
                             val = (sbyte)Random.Range(1, 5);
                         }
-                        else if (remainingPieces > 3)
+                        else if (remainingPoints > 3)
                         {
                             val = (sbyte)Random.Range(3, 5);
                         }
@@ -207,12 +204,12 @@ public class cRandomGame : Singleton<cRandomGame>
                 }
                 // Points come from the final value, after any redraw.
                 points += GetPiecePoints(val);
-                a[i] = val;
+                pieces[i] = val;
             }
         }
         Debug.Log(points);
         // The shuffle moves the fixed slots, so their order in the loop never reaches the caller.
-        return RandomizeArrayForBalancing(a);
+        return RandomizeArrayForBalancing(pieces);
     }
 
     /// <summary>
@@ -221,43 +218,42 @@ public class cRandomGame : Singleton<cRandomGame>
     /// </summary>
     public sbyte[] GenerateKnightBalancedRandomGame()
     {
-        sbyte[] a = new sbyte[16];
+        sbyte[] pieces = new sbyte[16];
         int points = 0;
         int maximumPoints = 54;
-        a[0] = 6;
-        for (var i = 1; i < a.Length; i++)
+        pieces[0] = 6;
+        for (var i = 1; i < pieces.Length; i++)
         {
             if (i < 5)
             {
                 points += 3;
-                a[i] = 3;
+                pieces[i] = 3;
             }
             else if (i < 7)
             {
                 points += 3;
-                a[i] = 4;
+                pieces[i] = 4;
             }
             else if (i == 7)
             {
                 points += 5;
-                a[i] = 2;
+                pieces[i] = 2;
             }
             else if (i == 8)
             {
                 points += 9;
-                a[i] = 5;
+                pieces[i] = 5;
             }
             else if (i < 11)
             {
                 points += 1;
-                a[i] = 1;
+                pieces[i] = 1;
             }
             else if (i < 13)
             {
                 sbyte val = (sbyte)Random.Range(2, 5);
-                int piecePoints = GetPiecePoints(val);
                 points += GetPiecePoints(val);
-                a[i] = val;
+                pieces[i] = val;
             }
             else
             {
@@ -269,55 +265,55 @@ public class cRandomGame : Singleton<cRandomGame>
                 {
                     if (i == 13)
                     {
-                        int remainingPieces = maximumPoints - points;
-                        if (remainingPieces <= 5)
+                        int remainingPoints = maximumPoints - points;
+                        if (remainingPoints <= 5)
                         {
                             val = 1;
                         }
-                        else if (remainingPieces > 5)
+                        else if (remainingPoints > 5)
                         {
                             val = (sbyte)Random.Range(3, 5);
                         }
                     }
                     else if (i == 14)
                     {
-                        int remainingPieces = maximumPoints - points;
-                        if (remainingPieces <= 3)
+                        int remainingPoints = maximumPoints - points;
+                        if (remainingPoints <= 3)
                         {
                             val = 1;
                         }
-                        else if (remainingPieces > 5)
+                        else if (remainingPoints > 5)
                         {
                             val = (sbyte)Random.Range(1, 5);
                         }
-                        else if (remainingPieces > 3)
+                        else if (remainingPoints > 3)
                         {
                             val = (sbyte)Random.Range(3, 5);
                         }
                     }
                     else if (i == 15)
                     {
-                        int remainingPieces = maximumPoints - points;
-                        if (remainingPieces < 4)
+                        int remainingPoints = maximumPoints - points;
+                        if (remainingPoints < 4)
                         {
                             val = 1;
                         }
-                        else if (remainingPieces > 5)
+                        else if (remainingPoints > 5)
                         {
                             val = (sbyte)Random.Range(1, 5);
                         }
-                        else if (remainingPieces > 3)
+                        else if (remainingPoints > 3)
                         {
                             val = (sbyte)Random.Range(3, 5);
                         }
                     }
                 }
                 points += GetPiecePoints(val);
-                a[i] = val;
+                pieces[i] = val;
             }
         }
         Debug.Log(points);
-        return RandomizeArrayForBalancing(a);
+        return RandomizeArrayForBalancing(pieces);
     }
     
     /// <summary>
@@ -390,43 +386,42 @@ public class cRandomGame : Singleton<cRandomGame>
     /// </summary>
     public sbyte[] GenerateBishopBalancedRandomGame()
     {
-        sbyte[] a = new sbyte[16];
+        sbyte[] pieces = new sbyte[16];
         int points = 0;
         int maximumPoints = 54;
-        a[0] = 6;
-        for (var i = 1; i < a.Length; i++)
+        pieces[0] = 6;
+        for (var i = 1; i < pieces.Length; i++)
         {
             if (i < 5)
             {
                 points += 3;
-                a[i] = 4;
+                pieces[i] = 4;
             }
             else if (i < 7)
             {
                 points += 3;
-                a[i] = 3;
+                pieces[i] = 3;
             }
             else if (i == 7)
             {
                 points += 5;
-                a[i] = 2;
+                pieces[i] = 2;
             }
             else if (i == 8)
             {
                 points += 9;
-                a[i] = 5;
+                pieces[i] = 5;
             }
             else if (i < 11)
             {
                 points += 1;
-                a[i] = 1;
+                pieces[i] = 1;
             }
             else if (i < 13)
             {
                 sbyte val = (sbyte)Random.Range(2, 5);
-                int piecePoints = GetPiecePoints(val);
                 points += GetPiecePoints(val);
-                a[i] = val;
+                pieces[i] = val;
             }
             else
             {
@@ -437,59 +432,59 @@ public class cRandomGame : Singleton<cRandomGame>
                 {
                     if (i == 13)
                     {
-                        int remainingPieces = maximumPoints - points;
-                        if (remainingPieces <= 5)
+                        int remainingPoints = maximumPoints - points;
+                        if (remainingPoints <= 5)
                         {
                             val = 1;
                         }
-                        else if (remainingPieces > 7)
+                        else if (remainingPoints > 7)
                         {
                             val = (sbyte)Random.Range(1, 5);
                         }
-                        else if (remainingPieces > 5)
+                        else if (remainingPoints > 5)
                         {
                             val = (sbyte)Random.Range(3, 5);
                         }
                     }
                     else if (i == 14)
                     {
-                        int remainingPieces = maximumPoints - points;
-                        if (remainingPieces <= 3)
+                        int remainingPoints = maximumPoints - points;
+                        if (remainingPoints <= 3)
                         {
                             val = 1;
                         }
-                        else if (remainingPieces > 5)
+                        else if (remainingPoints > 5)
                         {
                             val = (sbyte)Random.Range(1, 5);
                         }
-                        else if (remainingPieces > 3)
+                        else if (remainingPoints > 3)
                         {
                             val = (sbyte)Random.Range(3, 5);
                         }
                     }
                     else if (i == 15)
                     {
-                        int remainingPieces = maximumPoints - points;
-                        if (remainingPieces < 4)
+                        int remainingPoints = maximumPoints - points;
+                        if (remainingPoints < 4)
                         {
                             val = 1;
                         }
-                        else if (remainingPieces > 5)
+                        else if (remainingPoints > 5)
                         {
                             val = (sbyte)Random.Range(1, 5);
                         }
-                        else if (remainingPieces > 3)
+                        else if (remainingPoints > 3)
                         {
                             val = (sbyte)Random.Range(3, 5);
                         }
                     }
                 }
                 points += GetPiecePoints(val);
-                a[i] = val;
+                pieces[i] = val;
             }
         }
         Debug.Log(points);
-        return RandomizeArrayForBalancing(a);
+        return RandomizeArrayForBalancing(pieces);
     }
 
     /// <summary>
@@ -548,16 +543,16 @@ public class cRandomGame : Singleton<cRandomGame>
     {
         // Every field must parse as an integer. An empty input or an empty field, e.g. after a
         // trailing comma, makes int.Parse throw FormatException.
-        string[] seperations = randomGame.Split(',');
-        sbyte[] randomPyeceArray = new sbyte[seperations.Length];
-        for (int i = 0; i < randomPyeceArray.Length; i++)
+        string[] codes = randomGame.Split(',');
+        sbyte[] pieceArray = new sbyte[codes.Length];
+        for (int i = 0; i < pieceArray.Length; i++)
         {
-            int myInt = int.Parse(seperations[i]);
+            int code = int.Parse(codes[i]);
             // In an unchecked context the cast wraps values outside -128..127, e.g. 200 becomes
             // -56.
-            randomPyeceArray[i] = ((sbyte)myInt);
+            pieceArray[i] = (sbyte)code;
         }
 
-        return randomPyeceArray;
+        return pieceArray;
     }
 }
